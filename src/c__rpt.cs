@@ -1,6 +1,8 @@
 using System;
 using Sybase.PowerBuilder;
 using Sybase.PowerBuilder.Web;
+using rpt;
+using PBSystemFunctions = Sybase.PowerBuilder.Web.PBSystemFunctions;
 
 [Sybase.PowerBuilder.PBGroupAttribute("rpt", (Sybase.PowerBuilder.PBGroupType)(0), "", "e:\\myfiles\\prirovik\\网络报表rpt\\rpt.pbl", null)]
 [Sybase.PowerBuilder.PBFieldInfoCollectionAttribute(new System.Object[] {"AppName", "rpt", typeof(Sybase.PowerBuilder.PBString)})]

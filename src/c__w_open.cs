@@ -5,6 +5,7 @@ using Sybase.PowerBuilder.Web;
 using Sybase.PowerBuilder.DB;
 using Sybase.PowerBuilder.DW;
 using Sybase.PowerBuilder.WinWebDataWindowCommon;
+using PBSystemFunctions = Sybase.PowerBuilder.Web.PBSystemFunctions;
 [PBGroup("w_open",(PBGroupType)1,"","e:\\myfiles\\hsaps\\网络报表rpt\\rpt.pbl",null)]
 [PBFieldInfoCollection(new object[] {"Width",(int)4709,typeof(PBInt),"Height",(int)3128,typeof(PBInt),"TitleBar",(bool)true,typeof(PBBoolean),"Title","讯维报表中心",typeof(PBString),"ControlMenu",(bool)true,typeof(PBBoolean),"MinBox",(bool)true,typeof(PBBoolean),"MaxBox",(bool)true,typeof(PBBoolean),"Resizable",(bool)true,typeof(PBBoolean),"BackColor",33554431,typeof(PBLong),"Icon","AppIcon!",typeof(PBString),"Center",(bool)true,typeof(PBBoolean)})]
 public class c__w_open : PBWindow 
