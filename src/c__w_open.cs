@@ -253,6 +253,9 @@ public override PBLong clicked()
 			}
 			return new PBInt(0);
 		}
+		c__rpt.GetCurrentApplication().gs_userid = ls_online;
+		PBSystemFunctions.Open<c__w_rpt_list>(ref c__rpt.GetCurrentApplication().w_rpt_list);
+		PBSystemFunctions.Close((c__w_open)this.Parent);
 	}
 	}
 	catch (DivideByZeroException e_divideByZero)

@@ -1,0 +1,3 @@
+-- SQLite schema of the account database (the login, and the purchase-order report).
+create table employee (id integer primary key, number text, name text, depaid integer, fun text);
+create table sys_operator (usersn text primary key, password text, online text, employeeid integer references employee (id), operategroup text);
