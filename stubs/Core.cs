@@ -183,7 +183,7 @@ namespace Sybase.PowerBuilder
 		// MessageBox texts (title, text) not yet shown to the user.
 		public readonly List<KeyValuePair<string, string>> Messages = new List<KeyValuePair<string, string>>();
 		// The folder of this session's own files (SaveAs, Print, uploads).
-		public readonly string Folder = Path.Combine(Path.GetTempPath(), "rpt-sessions", Guid.NewGuid().ToString("N"));
+		public string Folder = Path.Combine(Path.GetTempPath(), "rpt-sessions", Guid.NewGuid().ToString("N"));
 		// The file a DownloadFile or Print asked the browser to open.
 		public string PendingFile;
 

@@ -222,6 +222,7 @@ namespace Sybase.PowerBuilder.Web
 		public PBInt AcceptText() { return 1; }
 		public PBLong RowCount() { return Rows.Count; }
 		public PBLong GetRow() { return currentRow; }
+		public PBInt SetRow(PBLong row) { if ((long)row < 1 || (long)row > Rows.Count) return -1; currentRow = (long)row; return 1; }
 
 		public PBLong InsertRow(PBLong before)
 		{

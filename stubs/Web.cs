@@ -87,6 +87,9 @@ namespace Sybase.PowerBuilder.Web
 		public PBArray Control = new PBUnboundedArray(typeof(PBDragObject));
 		public event PBM_EventHandler ClickedEvent;
 
+		// A control's own _init sets its ID; one without (a tab, its pages) takes its class name.
+		public PBDragObject() { ID = GetType().Name.StartsWith("c__") ? GetType().Name.Substring(3) : GetType().Name; }
+
 		public virtual PBLong clicked() { return 0; }
 		protected void OnInitialUpdate() { }
 		public PBInt SetFocus() { PBSession.CurrentSession.Focus = this; return 1; }
