@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Sybase.PowerBuilder;
 using Sybase.PowerBuilder.Web;
@@ -5,40 +6,10 @@ using Xunit;
 
 public class ReportTests
 {
-	// Report 1's parameter form: a char, a date and a decimal parameter, and a hidden column.
-	const string Form = @"release 9;
-datawindow(units=0 color=16777215 )
-table(column=(type=char(20) name=cust dbname=""cust"" )
- column=(type=date name=since dbname=""since"" )
- column=(type=decimal(2) name=minimum dbname=""minimum"" )
- column=(type=char(10) name=note dbname=""note"" ) )
-text(band=detail text=""01 客户"" name=cust_t )
-text(band=detail text=""02 开始日期"" name=since_t )
-text(band=detail text=""03 金额"" name=minimum_t )
-column(band=detail id=1 tabsequence=10 name=cust visible=""1"" )
-column(band=detail id=2 tabsequence=20 name=since visible=""1"" )
-column(band=detail id=3 tabsequence=30 name=minimum visible=""1"" )
-column(band=detail id=4 tabsequence=40 name=note visible=""0"" )";
-
-	const string Layout = @"release 9;
-datawindow(units=0 )
-table(column=(type=char(20) name=name dbname=""sales.name"" )
- column=(type=decimal(2) name=amount dbname=""sales.amount"" )
- retrieve=""select name, amount from sales where name like :a1 and sdate >= replace(:a2, '/', '-') and amount >= :a3 order by name""
- arguments=((""a1"", string),(""a2"", string),(""a3"", string)) )
-column(band=detail id=1 name=name visible=""1"" )";
-
 	public ReportTests()
 	{
 		TestSite.NewDatabases();
-		TestSite.Exec("reportdb", "insert into sysrpt (fid, fname) values (1, '销售报表'), (2, '库存报表'), (3, '店铺报表');"
-			+ "update sysrpt set fvar10 = '1', FVar1 = 'PROVIDER=''SQLOLEDB'',DATASOURCE=''10.0.0.9'',PROVIDERSTRING=''database=shop''', FVar2 = 'sa' where fid = 3;"
-			+ "insert into sysrpt_right values ('zhang', 1), ('zhang', 2), ('li', 3);"
-			+ "insert into dwsyntax values (11, 'rptcanshuform1', 1), (12, 'rpt1', 1), (21, 'rptcanshuform2', 1), (31, 'rptcanshuform3', 1), (32, 'rpt3', 1);"
-			+ "insert into dwSysRpt values (11, @0), (12, @1), (21, @0), (31, @0), (32, @1);"
-			+ "create table sales (name text, sdate text, amount real);"
-			+ "insert into sales values ('ann', '2024-01-01', 5), ('bob', '2024-03-05', 12.5), ('cid', '2024-06-01', 40);", Form, Layout);
-		TestSite.Exec("shop", "create table sales (name text, sdate text, amount real); insert into sales values ('shop', '2020-01-01', 1);");
+		TestSite.AddReports();
 	}
 
 	static c__w_rpt_list List(string user, string password = "pw7")
@@ -112,7 +83,7 @@ column(band=detail id=1 name=name visible=""1"" )";
 		Assert.DoesNotContain(PBSession.CurrentSession.Messages, m => m.Value == "没有找到报表格式,请联系管理员!");
 
 		// A new session reads the form's input back from the logged run.
-		TestSite.Exec("reportdb", "insert into dwSysRpt values (11, @0), (12, @1)", Form, Layout);
+		TestSite.Exec("reportdb", "insert into dwSysRpt values (11, @0), (12, @1)", TestSite.Form, TestSite.Layout);
 		var again = List("zhang");
 		Load(again, 1);
 		Assert.Equal(entered, again.tablist.page1.dw_1.Data);
@@ -146,5 +117,21 @@ column(band=detail id=1 name=name visible=""1"" )";
 		Assert.Equal("参数命名不符合要求,前两位必须为参数顺序号!", TestSite.LastMessage(PBSession.CurrentSession));
 		Assert.Equal(0, (long)w.tablist.page2.dw_2.RowCount());
 		Assert.Equal(0L, TestSite.Scalar("reportdb", "select count(*) from sysrpt_log"));
+	}
+
+	[Fact]
+	public void PrintWritesTheRowsWithTheModifiedPaperSizeAndOrientation()
+	{
+		var w = List("zhang");
+		Load(w, 1);
+		w.tablist.page1.st_1.RaiseClicked();
+		w.tablist.page2.st_3.RaiseClicked();
+		var session = PBSession.CurrentSession;
+		Assert.Equal("print_dw_2.html", session.PendingFile);
+		string html = File.ReadAllText(Path.Combine(session.Folder, "print_dw_2.html"));
+		Assert.Contains("size: A4 landscape", html);
+		Assert.Contains("data-orientation=\"1\" data-paper-size=\"9\"", html);
+		Assert.Contains("<td>ann</td><td>5</td>", html);
+		Assert.Contains("<td>cid</td><td>40</td>", html);
 	}
 }

@@ -16,6 +16,7 @@ public class SiteHost : IDisposable
 	public SiteHost()
 	{
 		TestSite.NewDatabases();
+		TestSite.AddReports();
 		var probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -81,5 +82,24 @@ public class SiteTests : IClassFixture<SiteHost>
 		Assert.Equal("1", browser.PostAsync("PBUploadFilePage.aspx", upload).Result.Content.ReadAsStringAsync().Result);
 		string id = cookies.GetCookies(new Uri(site.Url))["ASP.NET_SessionId"].Value;
 		Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(Path.GetTempPath(), "rpt-sessions", id, "upload.bin")));
+	}
+
+	[Fact]
+	public void ReportRunInTheBrowserIsExportedThroughTheFilePage()
+	{
+		var browser = site.Browser(new CookieContainer());
+		browser.GetStringAsync("Default.aspx").Wait();
+		string page = Post(browser, "Default.aspx", "__pbevent", "c:w.cb_1", "w.sle_gh", "zhang", "w.sle_2", "pw7");
+		Assert.Contains("ondblclick=\"pbEvent('d:w.dw_rpt_list:1')\"><td>销售报表</td>", page);
+		page = Post(browser, "Default.aspx", "__pbevent", "d:w.dw_rpt_list:1");
+		Assert.Contains("<td>02 开始日期</td><td><input type=\"date\" name=\"w.tablist.page1.dw_1$since\"", page);
+		page = Post(browser, "Default.aspx", "__pbevent", "c:w.tablist.page1.st_1", "w.tablist.page1.dw_1$cust", "%b%",
+			"w.tablist.page1.dw_1$since", "", "w.tablist.page1.dw_1$minimum", "");
+		Assert.Contains("<td>bob</td>", page);
+		Assert.DoesNotContain("<td>ann</td>", page);
+		page = Post(browser, "Default.aspx", "__pbevent", "c:w.tablist.page2.st_2");
+		Assert.Contains("PBOpenFilePage.aspx?file=rptdata.xls", page);
+		var file = browser.GetStreamAsync("PBOpenFilePage.aspx?file=rptdata.xls").Result;
+		Assert.Equal("name\tamount\r\nbob\t12.5", new StreamReader(file).ReadToEnd());
 	}
 }
