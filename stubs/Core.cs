@@ -132,7 +132,7 @@ namespace Sybase.PowerBuilder
 	{
 		public PBString DBMS = "", LogID = "", LogPass = "", DBParm = "", SQLErrText = "";
 		public PBBoolean AutoCommit = false;
-		public PBLong SQLCode = 0, SQLNRows = 0;
+		public PBLong SQLCode = 0;
 		internal Mono.Data.Sqlite.SqliteConnection Connection;
 		internal Mono.Data.Sqlite.SqliteTransaction Transaction;
 	}
@@ -179,7 +179,6 @@ namespace Sybase.PowerBuilder
 		public IntPtr RTThis { get { return IntPtr.Zero; } }
 		public PBApplication Application;
 		public bool Ended;
-		public Exception LastError;
 		// MessageBox texts (title, text) not yet shown to the user.
 		public readonly List<KeyValuePair<string, string>> Messages = new List<KeyValuePair<string, string>>();
 		// The folder of this session's own files (SaveAs, Print, uploads).
@@ -201,7 +200,6 @@ namespace Sybase.PowerBuilder
 			catch (Exception e) when (!(e is System.Threading.ThreadAbortException))
 			{
 				if (Current == null) throw;
-				Current.LastError = e;
 				Current.Application?.systemerror();
 			}
 		}

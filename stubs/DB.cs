@@ -128,8 +128,7 @@ namespace Sybase.PowerBuilder.DB
 			{
 				using (var cmd = Command(s, inputs, t))
 				{
-					t.SQLNRows = cmd.ExecuteNonQuery();
-					t.SQLCode = (long)t.SQLNRows == 0 ? 100 : 0;
+					t.SQLCode = cmd.ExecuteNonQuery() == 0 ? 100 : 0;
 					t.SQLErrText = "";
 				}
 			}

@@ -131,7 +131,8 @@ namespace Sybase.PowerBuilder.WinWebForm
 				h.Append("</div></div>");
 			}
 			else if (c is PBSingleLineEdit sle)
-				h.AppendFormat("<input type=\"{0}\" name=\"{1}\" value=\"{2}\" style=\"{3}\" />", (bool)sle.Password ? "password" : "text", id, Enc((string)c.Text), style);
+				h.AppendFormat("<input type=\"{0}\" name=\"{1}\" value=\"{2}\" style=\"{3}\"{4} />", (bool)sle.Password ? "password" : "text", id, Enc((string)c.Text), style,
+					PBSession.CurrentSession.Focus == c ? " autofocus=\"autofocus\"" : "");
 			else if (c is PBCommandButton)
 				h.AppendFormat("<button type=\"button\" name=\"{0}\" style=\"{1}\"{2}>{3}</button>", id, style, click, Enc((string)c.Text));
 			else if (c is PBStaticText)

@@ -78,7 +78,7 @@ namespace Sybase.PowerBuilder.Web
 		public PBInt X = 0, Y = 0, Width = 0, Height = 0, TabOrder = 0, TextSize = 0, Weight = 400;
 		public PBString Text = "", FaceName = "", Title = "";
 		public PBLong TextColor = 0, BackColor = 16777215;
-		public PBBoolean Border = false, FocusRectangle = true, Visible = true;
+		public PBBoolean Border = false, FocusRectangle = true;
 		public PBFontCharSetValue FontCharSet;
 		public PBFontPitchValue FontPitch;
 		public PBFontFamilyValue FontFamily;

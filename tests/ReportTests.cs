@@ -108,6 +108,17 @@ public class ReportTests
 	}
 
 	[Fact]
+	public void MissingReportDatabaseStopsTheRunWithTheConnectError()
+	{
+		var w = List("li");
+		Load(w, 3);
+		File.Delete(Path.Combine(Sybase.PowerBuilder.DB.PBSQL.DatabaseFolder, "shop.db"));
+		w.tablist.page1.st_1.RaiseClicked();
+		Assert.StartsWith("数据库连接失败,错误为:Cannot open database \"shop\"", TestSite.LastMessage(PBSession.CurrentSession));
+		Assert.Equal(0L, TestSite.Scalar("reportdb", "select count(*) from sysrpt_log"));
+	}
+
+	[Fact]
 	public void ParameterHeaderWithoutOrderNumberStopsTheRun()
 	{
 		TestSite.Exec("reportdb", "update dwSysRpt set RptSyntax2 = replace(RptSyntax2, '02 开始日期', '开始日期') where fid = 11");
