@@ -63,7 +63,9 @@ namespace Sybase.PowerBuilder.WinWebForm
 			var html = new StringBuilder("<input type=\"hidden\" id=\"__pbevent\" name=\"__pbevent\" value=\"\" />");
 			var panel = IsAjaxPage() ? GetTopUpdatePanel() : null;
 			string post = panel != null ? ClientScript.GetPostBackEventReference(panel, "") : "document.forms[0].submit()";
-			html.Append("<script>function pbEvent(e){document.getElementById('__pbevent').value=e;").Append(post).Append(";}</script>");
+			// A row's click waits a moment, so that a double-click is not cut short by its redraw.
+			html.Append("<script>function pbEvent(e){document.getElementById('__pbevent').value=e;").Append(post).Append(";}")
+				.Append("var pbTimer;function pbRow(e,d){clearTimeout(pbTimer);if(d)pbEvent(e);else pbTimer=setTimeout(function(){pbEvent(e);},300);}</script>");
 			foreach (var m in session.Messages)
 				html.AppendFormat("<div class=\"pbmessage\" style=\"border:1px solid #888;padding:4px;margin:4px\"><b>{0}</b> {1}</div>", Enc(m.Key), Enc(m.Value));
 			session.Messages.Clear();
@@ -189,7 +191,7 @@ namespace Sybase.PowerBuilder.WinWebForm
 			h.Append("</tr>");
 			for (int r = 1; r <= dw.Rows.Count; r++)
 			{
-				h.AppendFormat("<tr style=\"cursor:pointer;{0}\" onclick=\"pbEvent('r:{1}:{2}')\" ondblclick=\"pbEvent('d:{1}:{2}')\">",
+				h.AppendFormat("<tr style=\"cursor:pointer;{0}\" onclick=\"pbRow('r:{1}:{2}',0)\" ondblclick=\"pbRow('d:{1}:{2}',1)\">",
 					r == (long)dw.GetRow() ? "background:#cde" : "", id, r);
 				foreach (var c in cols) h.AppendFormat("<td>{0}</td>", Enc((string)dw.GetItemString(r, c.Name)));
 				h.Append("</tr>");

@@ -90,7 +90,7 @@ public class SiteTests : IClassFixture<SiteHost>
 		var browser = site.Browser(new CookieContainer());
 		browser.GetStringAsync("Default.aspx").Wait();
 		string page = Post(browser, "Default.aspx", "__pbevent", "c:w.cb_1", "w.sle_gh", "zhang", "w.sle_2", "pw7");
-		Assert.Contains("ondblclick=\"pbEvent('d:w.dw_rpt_list:1')\"><td>销售报表</td>", page);
+		Assert.Contains("ondblclick=\"pbRow('d:w.dw_rpt_list:1',1)\"><td>销售报表</td>", page);
 		page = Post(browser, "Default.aspx", "__pbevent", "d:w.dw_rpt_list:1");
 		Assert.Contains("<td>02 开始日期</td><td><input type=\"date\" name=\"w.tablist.page1.dw_1$since\"", page);
 		page = Post(browser, "Default.aspx", "__pbevent", "c:w.tablist.page1.st_1", "w.tablist.page1.dw_1$cust", "%b%",
