@@ -89,18 +89,23 @@ namespace Sybase.PowerBuilder.DB
 
 		static void Fail(PBTransaction t, string text) { t.SQLCode = -1; t.SQLErrText = text; }
 
-		static SqliteCommand Command(DBStatement s, IPBValue[] inputs, PBTransaction t)
+		// A command on the transaction's connection, its T-SQL mapped; the caller binds the values.
+		internal static SqliteCommand Command(PBTransaction t, string sql)
 		{
 			if (t.Connection == null) throw new InvalidOperationException("Transaction not connected");
 			var cmd = t.Connection.CreateCommand();
 			cmd.Transaction = t.Transaction;
+			cmd.CommandText = Map(sql);
+			return cmd;
+		}
+
+		static SqliteCommand Command(DBStatement s, IPBValue[] inputs, PBTransaction t)
+		{
 			var sql = new System.Text.StringBuilder(s.Parts[0]);
+			for (int i = 1; i < s.Parts.Length; i++) sql.Append("@p").Append(i - 1).Append(s.Parts[i]);
+			var cmd = Command(t, sql.ToString());
 			for (int i = 1; i < s.Parts.Length; i++)
-			{
-				sql.Append("@p").Append(i - 1).Append(s.Parts[i]);
 				cmd.Parameters.AddWithValue("@p" + (i - 1), inputs == null || i > inputs.Length ? DBNull.Value : PBValues.ToDb(inputs[i - 1]));
-			}
-			cmd.CommandText = Map(sql.ToString());
 			return cmd;
 		}
 

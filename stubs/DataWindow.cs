@@ -96,7 +96,7 @@ namespace Sybase.PowerBuilder.DW
 		{
 			if (raw is IPBValue v) raw = v is PBBlob || v is PBDateTime ? v.ToString() : v.Value;
 			if (raw is DBNull || raw == null || (!IsText && raw is string e && e.Length == 0)) return null;
-			if (raw is byte[] b) raw = Encoding.Unicode.GetString(b);
+			if (raw is byte[] b) raw = PBBlob.ToText(b);
 			if (IsText) return System.Convert.ToString(raw, CultureInfo.InvariantCulture);
 			if (IsDate) return PBDateTime.Parse(raw).v ?? throw new FormatException("not a date: " + raw);
 			return System.Convert.ToDouble(raw, CultureInfo.InvariantCulture);
@@ -104,7 +104,7 @@ namespace Sybase.PowerBuilder.DW
 
 		public string Format(object value)
 		{
-			if (value is DateTime d) return d.ToString(Type.StartsWith("date", StringComparison.OrdinalIgnoreCase) && Type.Length == 4 ? "yyyy-MM-dd" : "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+			if (value is DateTime d) return d.ToString(string.Equals(Type, "date", StringComparison.OrdinalIgnoreCase) ? "yyyy-MM-dd" : "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
 			if (value is double n) return n.ToString(CultureInfo.InvariantCulture);
 			return (string)value ?? "";
 		}
@@ -265,10 +265,8 @@ namespace Sybase.PowerBuilder.Web
 			if (Syntax?.Retrieve == null || transaction?.Connection == null) return -1;
 			try
 			{
-				using (var cmd = transaction.Connection.CreateCommand())
+				using (var cmd = DB.PBSQL.Command(transaction, Regex.Replace(Syntax.Retrieve, @":(\w+)", m => "@" + m.Groups[1].Value)))
 				{
-					cmd.Transaction = transaction.Transaction;
-					cmd.CommandText = DB.PBSQL.Map(Regex.Replace(Syntax.Retrieve, @":(\w+)", m => "@" + m.Groups[1].Value));
 					for (int i = 0; i < Syntax.Arguments.Count; i++)
 						cmd.Parameters.AddWithValue("@" + Syntax.Arguments[i], i < args.Length ? PBValues.ToDb(args[i]) : DBNull.Value);
 					using (var r = cmd.ExecuteReader())

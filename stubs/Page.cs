@@ -42,9 +42,10 @@ namespace Sybase.PowerBuilder.WinWebForm
 			var session = UserSession(Context, CreateSession);
 			string ev = Request.Form["__pbevent"];
 			if (Request.HttpMethod != "POST" || string.IsNullOrEmpty(ev) || session.ActiveWindow == null) return;
-			foreach (var c in Walk(session.ActiveWindow, "")) Post(c.Item1, c.Item2);
+			var controls = Walk(session.ActiveWindow, "").ToList();
+			foreach (var c in controls) Post(c.Item1, c.Item2);
 			var parts = ev.Split(':');
-			var target = Walk(session.ActiveWindow, "").FirstOrDefault(c => c.Item2 == parts[1])?.Item1;
+			var target = controls.FirstOrDefault(c => c.Item2 == parts[1])?.Item1;
 			long n = parts.Length > 2 ? long.Parse(parts[2], CultureInfo.InvariantCulture) : 0;
 			if (target == null) return;
 			switch (parts[0])

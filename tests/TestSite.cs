@@ -61,11 +61,17 @@ column(band=detail id=1 name=name visible=""1"" )";
 		TestSite.Exec("shop", "create table sales (name text, sdate text, amount real); insert into sales values ('shop', '2020-01-01', 1);");
 	}
 
+	static SqliteConnection Open(string db)
+	{
+		var c = new SqliteConnection("Data Source=" + Path.Combine(PBSQL.DatabaseFolder, db + ".db") + ";Version=3");
+		c.Open();
+		return c;
+	}
+
 	public static void Exec(string db, string sql, params object[] args)
 	{
-		using (var c = new SqliteConnection("Data Source=" + Path.Combine(PBSQL.DatabaseFolder, db + ".db") + ";Version=3"))
+		using (var c = Open(db))
 		{
-			c.Open();
 			using (var cmd = c.CreateCommand())
 			{
 				cmd.CommandText = sql;
@@ -77,11 +83,8 @@ column(band=detail id=1 name=name visible=""1"" )";
 
 	public static object Scalar(string db, string sql)
 	{
-		using (var c = new SqliteConnection("Data Source=" + Path.Combine(PBSQL.DatabaseFolder, db + ".db") + ";Version=3"))
-		{
-			c.Open();
-			using (var cmd = c.CreateCommand()) { cmd.CommandText = sql; return cmd.ExecuteScalar(); }
-		}
+		using (var c = Open(db))
+		using (var cmd = c.CreateCommand()) { cmd.CommandText = sql; return cmd.ExecuteScalar(); }
 	}
 
 	public static PBSession Start()
