@@ -146,7 +146,7 @@ namespace Sybase.PowerBuilder.WinWebForm
 				h.AppendFormat("<select name=\"{0}\" style=\"{1}height:auto\">{2}</select>", id, style, string.Concat(dd.Item.Items.Select(i => string.Format("<option{0}>{1}</option>",
 					(string)(PBString)i == (string)c.Text ? " selected=\"selected\"" : "", Enc((string)(PBString)i)))));
 			else if (c is PBDatePicker dp)
-				h.AppendFormat("<input type=\"date\" name=\"{0}\" value=\"{1}\" style=\"{2}\" />", id, ((DateTime?)dp.Value.Value)?.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), style);
+				h.AppendFormat("<input type=\"text\" placeholder=\"yyyy-mm-dd\" name=\"{0}\" value=\"{1}\" style=\"{2}\" />", id, ((DateTime?)dp.Value.Value)?.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), style);
 			else if (c is PBTab tab)
 			{
 				h.AppendFormat("<div id=\"{0}\" style=\"{1}\"><div>", id, style);
@@ -207,8 +207,8 @@ namespace Sybase.PowerBuilder.WinWebForm
 			{
 				string value = dw.Rows.Count > 0 ? (string)dw.GetItemString(1, c.Name) : "";
 				if (c.IsDate && value != null && value.Length > 10) value = value.Substring(0, 10);
-				h.AppendFormat("<tr><td>{0}</td><td><input type=\"{1}\" name=\"{2}${3}\" value=\"{4}\" /></td></tr>",
-					Enc(Header(dw, c)), c.IsDate ? "date" : "text", id, Enc(c.Name), Enc(value));
+				h.AppendFormat("<tr><td>{0}</td><td><input type=\"text\"{1} name=\"{2}${3}\" value=\"{4}\" /></td></tr>",
+					Enc(Header(dw, c)), c.IsDate ? " placeholder=\"yyyy-mm-dd\"" : "", id, Enc(c.Name), Enc(value));
 			}
 			h.Append("</table>");
 		}

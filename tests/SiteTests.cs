@@ -92,7 +92,7 @@ public class SiteTests : IClassFixture<SiteHost>
 		string page = Post(browser, "Default.aspx", "__pbevent", "c:w.cb_1", "w.sle_gh", "zhang", "w.sle_2", "pw7");
 		Assert.Contains("ondblclick=\"pbRow('d:w.dw_rpt_list:1',1)\"><td>销售报表</td>", page);
 		page = Post(browser, "Default.aspx", "__pbevent", "d:w.dw_rpt_list:1");
-		Assert.Contains("<td>02 开始日期</td><td><input type=\"date\" name=\"w.tablist.page1.dw_1$since\"", page);
+		Assert.Contains("<td>02 开始日期</td><td><input type=\"text\" placeholder=\"yyyy-mm-dd\" name=\"w.tablist.page1.dw_1$since\"", page);
 		page = Post(browser, "Default.aspx", "__pbevent", "c:w.tablist.page1.st_1", "w.tablist.page1.dw_1$cust", "%b%",
 			"w.tablist.page1.dw_1$since", "", "w.tablist.page1.dw_1$minimum", "");
 		Assert.Contains("<td>bob</td>", page);
