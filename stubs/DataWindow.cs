@@ -331,6 +331,20 @@ namespace Sybase.PowerBuilder.Web
 			return 0;
 		}
 
+		// The columns that the layout shows (a column object that is not invisible), as the page
+		// and the print page draw them.
+		public IEnumerable<DWColumn> Shown()
+		{
+			return Syntax.Columns.Where(c => Syntax.Object(c.Name) != null && (string)Describe(c.Name + ".visible") != "0");
+		}
+
+		// A shown column's heading: the text of COL_t, else the column's name.
+		public string Header(DWColumn c)
+		{
+			string t = (string)Describe(c.Name + "_t.text");
+			return t == "!" ? c.Name : t;
+		}
+
 		// Writes a header row and one tab-separated line per row into the session's folder.
 		public PBInt SaveAs(PBString file, PBSaveAsTypeValue type, bool headings)
 		{
@@ -352,8 +366,8 @@ namespace Sybase.PowerBuilder.Web
 
 		public PBInt Print() { return Print(false, false); }
 
-		// Writes the rows as a printable page, with the orientation and paper size of Modify,
-		// into the session's folder and opens it.
+		// Writes the shown columns of the rows as a printable page, with the orientation and paper
+		// size of Modify, into the session's folder and opens it.
 		public PBInt Print(bool showCancel, bool showSetup)
 		{
 			if (Syntax == null) return -1;
@@ -364,10 +378,11 @@ namespace Sybase.PowerBuilder.Web
 			html.AppendFormat("<style>@page {{ size: {0} {1}; }}</style>", PaperName(paper), orientation == "1" ? "landscape" : orientation == "2" ? "portrait" : "");
 			html.AppendFormat("</head><body onload=\"window.print()\" data-orientation=\"{0}\" data-paper-size=\"{1}\"><table border=\"1\"><tr>",
 				orientation ?? "0", paper ?? "0");
-			foreach (var c in Syntax.Columns) html.Append("<th>").Append(System.Web.HttpUtility.HtmlEncode(c.Name)).Append("</th>");
+			var cols = Shown().ToList();
+			foreach (var c in cols) html.Append("<th>").Append(System.Web.HttpUtility.HtmlEncode(Header(c))).Append("</th>");
 			html.Append("</tr>");
 			foreach (var r in Rows)
-				html.Append("<tr>").Append(string.Concat(r.Select((v, i) => "<td>" + System.Web.HttpUtility.HtmlEncode(Syntax.Columns[i].Format(v)) + "</td>"))).Append("</tr>");
+				html.Append("<tr>").Append(string.Concat(cols.Select(c => "<td>" + System.Web.HttpUtility.HtmlEncode(c.Format(r[Syntax.Columns.IndexOf(c)])) + "</td>"))).Append("</tr>");
 			html.Append("</table></body></html>");
 			string name = "print_" + ID + ".html";
 			File.WriteAllText(PBSessionBase.Current.SessionPath(name), html.ToString(), new UTF8Encoding(false));

@@ -173,22 +173,11 @@ namespace Sybase.PowerBuilder.WinWebForm
 			}
 		}
 
-		static System.Collections.Generic.IEnumerable<DW.DWColumn> Shown(PBDataWindow dw)
-		{
-			return dw.Syntax.Columns.Where(c => dw.Syntax.Object(c.Name) != null && (string)dw.Describe(c.Name + ".visible") != "0");
-		}
-
-		static string Header(PBDataWindow dw, DW.DWColumn c)
-		{
-			string t = (string)dw.Describe(c.Name + "_t.text");
-			return t == "!" ? c.Name : t;
-		}
-
 		static void RenderGrid(StringBuilder h, PBDataWindow dw, string id)
 		{
-			var cols = Shown(dw).ToList();
+			var cols = dw.Shown().ToList();
 			h.Append("<table class=\"pbgrid\" style=\"border-collapse:collapse\"><tr>");
-			foreach (var c in cols) h.AppendFormat("<th>{0}</th>", Enc(Header(dw, c)));
+			foreach (var c in cols) h.AppendFormat("<th>{0}</th>", Enc(dw.Header(c)));
 			h.Append("</tr>");
 			for (int r = 1; r <= dw.Rows.Count; r++)
 			{
@@ -203,12 +192,12 @@ namespace Sybase.PowerBuilder.WinWebForm
 		static void RenderForm(StringBuilder h, PBDataWindow dw, string id)
 		{
 			h.Append("<table class=\"pbform\">");
-			foreach (var c in Shown(dw))
+			foreach (var c in dw.Shown())
 			{
 				string value = dw.Rows.Count > 0 ? (string)dw.GetItemString(1, c.Name) : "";
 				if (c.IsDate && value != null && value.Length > 10) value = value.Substring(0, 10);
 				h.AppendFormat("<tr><td>{0}</td><td><input type=\"text\"{1} name=\"{2}${3}\" value=\"{4}\" /></td></tr>",
-					Enc(Header(dw, c)), c.IsDate ? " placeholder=\"yyyy-mm-dd\"" : "", id, Enc(c.Name), Enc(value));
+					Enc(dw.Header(c)), c.IsDate ? " placeholder=\"yyyy-mm-dd\"" : "", id, Enc(c.Name), Enc(value));
 			}
 			h.Append("</table>");
 		}

@@ -131,7 +131,7 @@ public class ReportTests
 	}
 
 	[Fact]
-	public void PrintWritesTheRowsWithTheModifiedPaperSizeAndOrientation()
+	public void PrintWritesTheShownColumnsUnderTheirHeadingsWithTheModifiedPaperSizeAndOrientation()
 	{
 		var w = List("zhang");
 		Load(w, 1);
@@ -142,7 +142,8 @@ public class ReportTests
 		string html = File.ReadAllText(Path.Combine(session.Folder, "print_dw_2.html"));
 		Assert.Contains("size: A4 landscape", html);
 		Assert.Contains("data-orientation=\"1\" data-paper-size=\"9\"", html);
-		Assert.Contains("<td>ann</td><td>5</td>", html);
-		Assert.Contains("<td>cid</td><td>40</td>", html);
+		// Only the layout's one column object is printed, under its heading.
+		Assert.Contains("<tr><th>客户</th></tr><tr><td>ann</td></tr>", html);
+		Assert.Contains("<tr><td>cid</td></tr>", html);
 	}
 }

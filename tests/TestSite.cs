@@ -46,6 +46,7 @@ table(column=(type=char(20) name=name dbname=""sales.name"" )
  column=(type=decimal(2) name=amount dbname=""sales.amount"" )
  retrieve=""select name, amount from sales where name like :a1 and sdate >= replace(:a2, '/', '-') and amount >= :a3 order by name""
  arguments=((""a1"", string),(""a2"", string),(""a3"", string)) )
+text(band=header text=""客户"" name=name_t )
 column(band=detail id=1 name=name visible=""1"" )";
 
 	// Reports 1 and 2 granted to zhang, 3 (on its own database, shop) to li; 2 has no layout.
