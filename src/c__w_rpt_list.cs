@@ -175,12 +175,12 @@ public partial class c__w_rpt_list : PBWindow
 					if ((bool)(PBSystemFunctions.Len(PBSystemFunctions.String(m_reprtconfigen)) != 0))
 					{
 						((c__w_rpt_list)Parent).tablist.page1.dw_1.Create(PBSystemFunctions.String(m_reprtconfigen), ref ls_errbuffer);
+						if ((bool)(c__f_connectdb_rpt.f_connectdb_rpt(((c__w_rpt_list)Parent).gl_rptid) == 1))
+						{
+							((c__w_rpt_list)Parent).tablist.page1.dw_1.SetTransObject(c__rpt.GetCurrentApplication().sqlca);
+						}
 						if ((bool)((m_querystring != "") & !PBSystemFunctions.IsNull(m_querystring)))
 						{
-							if ((bool)(c__f_connectdb_rpt.f_connectdb_rpt(((c__w_rpt_list)Parent).gl_rptid) == 1))
-							{
-								((c__w_rpt_list)Parent).tablist.page1.dw_1.SetTransObject(c__rpt.GetCurrentApplication().sqlca);
-							}
 							if ((bool)(((c__w_rpt_list)Parent).tablist.page1.dw_1.ImportString(m_querystring) < 0))
 							{
 								((c__w_rpt_list)Parent).tablist.page1.dw_1.Reset();
@@ -412,7 +412,8 @@ public partial class c__w_rpt_list : PBWindow
 								}
 								ls_coltype = ((c__w_rpt_list)Parent.Parent.Parent).tablist.page1.dw_1.Describe(ls_colengname + ".coltype");
 								// Only the first two letters of the column type decide the
-								// handling: CH for char, DA for date and datetime, DE for decimal.
+								// handling: CH for char, DA for date and datetime, DE for decimal,
+								// IN, LO, NU, RE and UL for int, long, number, real and ulong.
 								ls_rpsql = PBSystemFunctions.Upper(PBSystemFunctions.Left(ls_coltype, 2));
 								if ((bool)(ls_rpsql == "CH"))
 								{
@@ -436,7 +437,7 @@ public partial class c__w_rpt_list : PBWindow
 										m_value = "1900/01/01";
 									}
 								}
-								else if ((bool)(ls_rpsql == "DE"))
+								else if ((bool)(ls_rpsql == "DE" | ls_rpsql == "IN" | ls_rpsql == "LO" | ls_rpsql == "NU" | ls_rpsql == "RE" | ls_rpsql == "UL"))
 								{
 									m_value = PBSystemFunctions.String(((c__w_rpt_list)Parent.Parent.Parent).tablist.page1.dw_1.GetItemNumber(1, ls_colengname));
 									if ((bool)((m_value == "") | PBSystemFunctions.IsNull(m_value)))

@@ -90,6 +90,17 @@ public class ReportTests
 	}
 
 	[Fact]
+	public void LongParameterIsPassedAsItsNumber()
+	{
+		TestSite.Exec("reportdb", "update dwSysRpt set RptSyntax2 = replace(RptSyntax2, 'type=decimal(2) name=minimum', 'type=long name=minimum') where fid = 11");
+		var w = List("zhang");
+		Load(w, 1);
+		w.tablist.page1.dw_1.SetItem(1, "minimum", new PBString("10"));
+		w.tablist.page1.st_1.RaiseClicked();
+		Assert.Equal(new[] { "bob", "cid" }, Names(w.tablist.page2.dw_2));
+	}
+
+	[Fact]
 	public void ReportWithoutLayoutSaysSo()
 	{
 		var w = List("zhang");
