@@ -39,7 +39,7 @@ public class PurchaseOrderTests
 	}
 
 	[Fact]
-	public void QueryWithAnotherCompanyAndTypeMatchesTheTypeAnywhere()
+	public void QueryWithAnotherCompanyAndTypeMatchesThatTypeAlone()
 	{
 		var w = Open();
 		w.ddlb_1.Text = "SAP";
@@ -47,7 +47,7 @@ public class PurchaseOrderTests
 		w.dp_1.Value = PBSystemFunctions.Date("2009-01-01");
 		w.dp_2.Value = PBSystemFunctions.Date("2009-12-31");
 		w.cb_1.RaiseClicked();
-		Assert.Equal(new[] { "P4", "P5" }, Orders(w));
+		Assert.Equal(new[] { "P5" }, Orders(w));
 	}
 
 	[Fact]

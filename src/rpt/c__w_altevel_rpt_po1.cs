@@ -169,14 +169,10 @@ namespace rpt {
 						ls_po_type = ((c__w_altevel_rpt_po1)this.Parent).ddlb_2.Text;
 						// "%" alone is the match-everything pattern for the type argument. The
 						// literal "ALL" must stay identical to the first item of ddlb_2 and to the
-						// default set in open.
+						// default set in open. Any other type is passed as chosen, so "PO" matches
+						// "PO" alone and not "NPO" or "SPO".
 						if (ls_po_type==new PBString("ALL")) {
 							ls_po_type = new PBString("%");
-						} else {
-							// Wraps the chosen type in wildcards, for example "PO" becomes "%PO%".
-							// If the data object compares this argument with LIKE, "%PO%" also
-							// matches "NPO" and "SPO".
-							ls_po_type = new PBString("%") + ls_po_type + new PBString("%");
 						}
 						// The dates are passed to Retrieve as strings. A picker value of
 						// 2009-12-07 becomes "2009/12/07", because "mm" in a date format is the
