@@ -71,6 +71,7 @@ namespace RPT
         private Thread                  hRecvProgressThread;
         private String                  filepath;
         private String                  selectIP;
+        private String                  viewIP;
 
         private Boolean                 exitFlag;
         private Boolean                 viewFlag;
@@ -102,7 +103,7 @@ namespace RPT
             {
                 return;
             }
-            string uri = "http://" + device.selectIP + "/livestream.cgi?streamid=1&audio=0";
+            string uri = "http://" + device.viewIP + "/livestream.cgi?streamid=1&audio=0";
 
             int nrecv = 0, frameheadsize = Marshal.SizeOf( typeof( GokeFrmStruct ) ), width, height;
             int framesize = 0;
@@ -332,7 +333,7 @@ namespace RPT
 
             //这个分割符被用来分隔每个参数用的，里面的内容可以为任意字符。
             string boundary = DateTime.Now.Ticks.ToString("X"); // 随机分隔线
-            webRequest.ContentType = "Content-Type:application/octet-stream;charset=utf-8;boundary=" + boundary;
+            webRequest.ContentType = "application/octet-stream;charset=utf-8;boundary=" + boundary;
             
 
             try
@@ -357,6 +358,8 @@ namespace RPT
                 HttpWebResponse response = (HttpWebResponse)(webRequest.GetResponse() as HttpWebResponse);
                 StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8);
                 string readToEnd = reader.ReadToEnd();
+                reader.Close();
+                response.Close();
                 return readToEnd;
             }
             catch (Exception exp)
@@ -462,7 +465,7 @@ namespace RPT
         }
 
         /// <summary>
-        /// selectIP is also the target of SendFirmwareProcess and RecvStreamProcess.
+        /// selectIP is also the target of SendFirmwareProcess.
         /// </summary>
         public void StartGokeUpgradeProgress(String deviceIP)
         {
@@ -502,7 +505,7 @@ namespace RPT
         public int StartView( String deviceIP, Playform form )
         {
             // 0.1 ms wait. If a view is still running, it is closed and -1 is returned, so the
-            // caller calls again to start a new one.
+            // caller calls again to start a new one. Otherwise a new view of deviceIP starts.
             TimeSpan ts = new TimeSpan(1000);
             if (hViewThread != null)
             {
@@ -513,10 +516,10 @@ namespace RPT
                     return -1;
                 }
             }
-            else
             {
                 viewFlag = true;
                 playform = form;
+                viewIP = deviceIP;
                 hViewThread = new Thread(RecvStreamProcess);
                 hViewThread.Start(this);
             }
