@@ -516,13 +516,11 @@ namespace RPT
                     return -1;
                 }
             }
-            {
-                viewFlag = true;
-                playform = form;
-                viewIP = deviceIP;
-                hViewThread = new Thread(RecvStreamProcess);
-                hViewThread.Start(this);
-            }
+            viewFlag = true;
+            playform = form;
+            viewIP = deviceIP;
+            hViewThread = new Thread(RecvStreamProcess);
+            hViewThread.Start(this);
             return 0;
         }
         public void CloseView()
