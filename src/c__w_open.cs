@@ -6,8 +6,8 @@ using Sybase.PowerBuilder.DB;
 using Sybase.PowerBuilder.DW;
 using Sybase.PowerBuilder.WinWebDataWindowCommon;
 using PBSystemFunctions = Sybase.PowerBuilder.Web.PBSystemFunctions;
-[PBGroup("w_open",(PBGroupType)1,"","e:\\myfiles\\hsaps\\网络报表rpt\\rpt.pbl",null)]
-[PBFieldInfoCollection(new object[] {"Width",(int)4709,typeof(PBInt),"Height",(int)3128,typeof(PBInt),"TitleBar",(bool)true,typeof(PBBoolean),"Title","讯维报表中心",typeof(PBString),"ControlMenu",(bool)true,typeof(PBBoolean),"MinBox",(bool)true,typeof(PBBoolean),"MaxBox",(bool)true,typeof(PBBoolean),"Resizable",(bool)true,typeof(PBBoolean),"BackColor",33554431,typeof(PBLong),"Icon","AppIcon!",typeof(PBString),"Center",(bool)true,typeof(PBBoolean)})]
+[PBGroup("w_open",PBGroupType.Window,"","e:\\myfiles\\hsaps\\网络报表rpt\\rpt.pbl",null)]
+[PBFieldInfoCollection(new object[] {"Width",4709,typeof(PBInt),"Height",3128,typeof(PBInt),"TitleBar",true,typeof(PBBoolean),"Title","讯维报表中心",typeof(PBString),"ControlMenu",true,typeof(PBBoolean),"MinBox",true,typeof(PBBoolean),"MaxBox",true,typeof(PBBoolean),"Resizable",true,typeof(PBBoolean),"BackColor",33554431,typeof(PBLong),"Icon","AppIcon!",typeof(PBString),"Center",true,typeof(PBBoolean)})]
 public class c__w_open : PBWindow 
 {
 [PBEvent("create")]
@@ -38,25 +38,25 @@ public c__w_open()
 {
 	this._init();
 }
-[PBFieldInfoCollection(new object[] {"X",(int)869,typeof(PBInt),"Y",(int)1316,typeof(PBInt),"Width",(int)443,typeof(PBInt),"Height",(int)100,typeof(PBInt),"TextSize",(int)-16,typeof(PBInt),"Weight",(int)700,typeof(PBInt),"FaceName","Arial",typeof(PBString),"TextColor",33554432,typeof(PBLong),"BackColor",16777215,typeof(PBLong),"Text","报表中心",typeof(PBString),"FocusRectangle",(bool)false,typeof(PBBoolean)})]
+[PBFieldInfoCollection(new object[] {"X",869,typeof(PBInt),"Y",1316,typeof(PBInt),"Width",443,typeof(PBInt),"Height",100,typeof(PBInt),"TextSize",-16,typeof(PBInt),"Weight",700,typeof(PBInt),"FaceName","Arial",typeof(PBString),"TextColor",33554432,typeof(PBLong),"BackColor",16777215,typeof(PBLong),"Text","报表中心",typeof(PBString),"FocusRectangle",false,typeof(PBBoolean)})]
 public class c__st_1 : PBStaticText 
 {
 private void _init()
 {
-X = new PBInt((int)869);
-Y = new PBInt((int)1316);
-Width = new PBInt((int)443);
-Height = new PBInt((int)100);
-TextSize = new PBInt((int)-16);
-Weight = new PBInt((int)700);
+X = new PBInt(869);
+Y = new PBInt(1316);
+Width = new PBInt(443);
+Height = new PBInt(100);
+TextSize = new PBInt(-16);
+Weight = new PBInt(700);
 FontCharSet = new PBFontCharSetValue(PBFontCharSet.ANSI);
 FontPitch = new PBFontPitchValue(PBFontPitch.Variable);
 FontFamily = new PBFontFamilyValue(PBFontFamily.Swiss);
 FaceName = new PBString("Arial");
-TextColor = new PBLong((int)33554432);
-BackColor = new PBLong((int)16777215);
+TextColor = new PBLong(33554432);
+BackColor = new PBLong(16777215);
 Text = new PBString("报表中心");
-FocusRectangle = new PBBoolean((bool)false);
+FocusRectangle = new PBBoolean(false);
  ID = "st_1" ;
 OnInitialUpdate();
 }
@@ -65,24 +65,24 @@ public c__st_1()
 	this._init();
 }
 }
-[PBFieldInfoCollection(new object[] {"X",(int)3493,typeof(PBInt),"Y",(int)1472,typeof(PBInt),"Width",(int)599,typeof(PBInt),"Height",(int)72,typeof(PBInt),"TabOrder",(int)20,typeof(PBInt),"TextSize",(int)-9,typeof(PBInt),"Weight",(int)400,typeof(PBInt),"FaceName","Arial",typeof(PBString),"TextColor",33554432,typeof(PBLong),"Password",(bool)true,typeof(PBBoolean)})]
+[PBFieldInfoCollection(new object[] {"X",3493,typeof(PBInt),"Y",1472,typeof(PBInt),"Width",599,typeof(PBInt),"Height",72,typeof(PBInt),"TabOrder",20,typeof(PBInt),"TextSize",-9,typeof(PBInt),"Weight",400,typeof(PBInt),"FaceName","Arial",typeof(PBString),"TextColor",33554432,typeof(PBLong),"Password",true,typeof(PBBoolean)})]
 public class c__sle_2 : PBSingleLineEdit 
 {
 private void _init()
 {
-X = new PBInt((int)3493);
-Y = new PBInt((int)1472);
-Width = new PBInt((int)599);
-Height = new PBInt((int)72);
-TabOrder = new PBInt((int)20);
-TextSize = new PBInt((int)-9);
-Weight = new PBInt((int)400);
+X = new PBInt(3493);
+Y = new PBInt(1472);
+Width = new PBInt(599);
+Height = new PBInt(72);
+TabOrder = new PBInt(20);
+TextSize = new PBInt(-9);
+Weight = new PBInt(400);
 FontCharSet = new PBFontCharSetValue(PBFontCharSet.ANSI);
 FontPitch = new PBFontPitchValue(PBFontPitch.Variable);
 FontFamily = new PBFontFamilyValue(PBFontFamily.Swiss);
 FaceName = new PBString("Arial");
-TextColor = new PBLong((int)33554432);
-Password = new PBBoolean((bool)true);
+TextColor = new PBLong(33554432);
+Password = new PBBoolean(true);
 BorderStyle = new PBBorderStyleValue(PBBorderStyle.StyleLowered);
  ID = "sle_2" ;
 OnInitialUpdate();
@@ -92,23 +92,23 @@ public c__sle_2()
 	this._init();
 }
 }
-[PBFieldInfoCollection(new object[] {"X",(int)3493,typeof(PBInt),"Y",(int)1360,typeof(PBInt),"Width",(int)599,typeof(PBInt),"Height",(int)72,typeof(PBInt),"TabOrder",(int)10,typeof(PBInt),"TextSize",(int)-9,typeof(PBInt),"Weight",(int)400,typeof(PBInt),"FaceName","Arial",typeof(PBString),"TextColor",33554432,typeof(PBLong)})]
+[PBFieldInfoCollection(new object[] {"X",3493,typeof(PBInt),"Y",1360,typeof(PBInt),"Width",599,typeof(PBInt),"Height",72,typeof(PBInt),"TabOrder",10,typeof(PBInt),"TextSize",-9,typeof(PBInt),"Weight",400,typeof(PBInt),"FaceName","Arial",typeof(PBString),"TextColor",33554432,typeof(PBLong)})]
 public class c__sle_gh : PBSingleLineEdit 
 {
 private void _init()
 {
-X = new PBInt((int)3493);
-Y = new PBInt((int)1360);
-Width = new PBInt((int)599);
-Height = new PBInt((int)72);
-TabOrder = new PBInt((int)10);
-TextSize = new PBInt((int)-9);
-Weight = new PBInt((int)400);
+X = new PBInt(3493);
+Y = new PBInt(1360);
+Width = new PBInt(599);
+Height = new PBInt(72);
+TabOrder = new PBInt(10);
+TextSize = new PBInt(-9);
+Weight = new PBInt(400);
 FontCharSet = new PBFontCharSetValue(PBFontCharSet.ANSI);
 FontPitch = new PBFontPitchValue(PBFontPitch.Variable);
 FontFamily = new PBFontFamilyValue(PBFontFamily.Swiss);
 FaceName = new PBString("Arial");
-TextColor = new PBLong((int)33554432);
+TextColor = new PBLong(33554432);
 BorderStyle = new PBBorderStyleValue(PBBorderStyle.StyleLowered);
  ID = "sle_gh" ;
 OnInitialUpdate();
@@ -118,7 +118,7 @@ public c__sle_gh()
 	this._init();
 }
 }
-[PBFieldInfoCollection(new object[] {"X",(int)3515,typeof(PBInt),"Y",(int)1588,typeof(PBInt),"Width",(int)329,typeof(PBInt),"Height",(int)104,typeof(PBInt),"TabOrder",(int)30,typeof(PBInt),"TextSize",(int)-9,typeof(PBInt),"Weight",(int)400,typeof(PBInt),"FaceName","Arial",typeof(PBString),"Text","Login",typeof(PBString)})]
+[PBFieldInfoCollection(new object[] {"X",3515,typeof(PBInt),"Y",1588,typeof(PBInt),"Width",329,typeof(PBInt),"Height",104,typeof(PBInt),"TabOrder",30,typeof(PBInt),"TextSize",-9,typeof(PBInt),"Weight",400,typeof(PBInt),"FaceName","Arial",typeof(PBString),"Text","Login",typeof(PBString)})]
 public class c__cb_1 : PBCommandButton 
 {
 private PBLong il_linput = new PBLong(0);
@@ -132,21 +132,16 @@ public override PBLong clicked()
 	PBString ls_Servername = PBString.DefaultValue;
 	PBString ls_Username = PBString.DefaultValue;
 	PBString ls_Password = PBString.DefaultValue;
-	PBString ls_trueusername = PBString.DefaultValue;
 	PBString ls_Trueusername = PBString.DefaultValue;
 	PBString ls_name = PBString.DefaultValue;
 	PBString ls_groupname = PBString.DefaultValue;
-	PBString ls_fun = PBString.DefaultValue;
 	PBLong ll_Password = PBLong.DefaultValue;
 	PBString ls_online = PBString.DefaultValue;
 	PBString ls_Logid = PBString.DefaultValue;
 	PBString ls_Logpass = PBString.DefaultValue;
 	PBString ls_Dblogpass = PBString.DefaultValue;
 	PBString ls_null = PBString.DefaultValue;
-	PBString ls_spi = PBString.DefaultValue;
-	PBString ls_sql = PBString.DefaultValue;
 	PBLong ll_ln = PBLong.DefaultValue;
-	PBLong ll_lconn = PBLong.DefaultValue;
 	PBRuntimeError runtimeError = null;
 
 	try
@@ -165,14 +160,14 @@ public override PBLong clicked()
 		PBSystemFunctions.MessageBox("系统提示","配置文件无效,请联系管理员");
 		return new PBLong(0);
 	}
-	ls_Servername = PBSystemFunctions.ProfileString("hsap.ini","hsap","servername","");
+	ls_Servername = PBSystemFunctions.ProfileString(ls_Filename,ls_profilesectionname,"servername","");
 	ls_Database = PBSystemFunctions.ProfileString(ls_Filename,ls_profilesectionname,"Database","");
 	ls_Dblogpass = PBSystemFunctions.ProfileString(ls_Filename,ls_profilesectionname,"LogPass","");
 	ls_Logid = PBSystemFunctions.ProfileString(ls_Filename,ls_profilesectionname,"LogId","");
 	c__rpt.GetCurrentApplication().sqlca.DBMS = "OLE DB";
 	c__rpt.GetCurrentApplication().sqlca.LogPass = ls_Dblogpass;
 	c__rpt.GetCurrentApplication().sqlca.LogID = ls_Logid;
-	c__rpt.GetCurrentApplication().sqlca.AutoCommit = new PBBoolean((bool)false);
+	c__rpt.GetCurrentApplication().sqlca.AutoCommit = new PBBoolean(false);
 	c__rpt.GetCurrentApplication().sqlca.DBParm = "PROVIDER='SQLOLEDB',DATASOURCE='"+ls_Servername+"',PROVIDERSTRING='"+"database="+ls_Database+"'";
 	ls_Username = ((c__w_open)this.Parent).sle_gh.Text;
 	ls_Password = ((c__w_open)this.Parent).sle_2.Text;
@@ -193,44 +188,40 @@ public override PBLong clicked()
 		if (((bool)(ls_Username == "system")))
 		{
 			IPBValue[] arg1_0=new IPBValue[]{ls_Logpass};
-			IntPtr app_basethis=PBSession.CurrentSession.RTThis;
 			String[] arg1_1=new String[]{"select password "+" from sys_operator "+"   where sys_operator.usersn = "," "};
 			IPBValue[] arg1_2=new IPBValue[]{((c__w_open)this.Parent).sle_gh.Text};
 			DBStatement arg1_3=new DBStatement(arg1_1,arg1_2);
 			DBOutputVarInfo[] arg1_4= new DBOutputVarInfo[1];
-			arg1_4[0] = new DBOutputVarInfo((bool)false);
+			arg1_4[0] = new DBOutputVarInfo(false);
 			DBStatement arg1_5=new DBStatement(arg1_3,arg1_4);
 			IPBValue[] arg1_6=new IPBValue[]{((c__w_open)this.Parent).sle_gh.Text};
-			IPBValue[] arg1_7=arg1_0;
-			PBSQL.Select(app_basethis,arg1_5,(IPBValue[])arg1_6,(IPBValue[])arg1_7,new PBDataType[]{PBDataType.PBString},c__rpt.GetCurrentApplication().sqlca);
+			PBSQL.Select(PBSession.CurrentSession.RTThis,arg1_5,arg1_6,arg1_0,new PBDataType[]{PBDataType.PBString},c__rpt.GetCurrentApplication().sqlca);
 			ls_Logpass = (PBString)arg1_0[0];
-			ll_Password = new PBInt((int)0);
+			ll_Password = new PBInt(0);
 			ls_online = "system";
 			ls_Trueusername = "system";
-			ll_ln = new PBInt((int)0);
+			ll_ln = new PBInt(0);
 			ls_groupname = "";
 			ls_name = "系统管理员";
 		}
 		else
 		{
 			IPBValue[] arg2_0=new IPBValue[]{ls_Trueusername,ll_Password,ls_online,ls_name,ls_Logpass,ls_null,ll_ln,ls_groupname};
-			IntPtr app_basethis_1=PBSession.CurrentSession.RTThis;
 			String[] arg2_1=new String[]{"select operategroup,employee.id,sys_operator.usersn,employee.name,sys_operator.password,sys_operator.online,employee.depaid,employee.fun "+"    from sys_operator left join employee on (sys_operator.employeeid = employee.id) "+"  where (sys_operator.usersn = "," or employee.number +'|' + employee.name = ",")"};
 			IPBValue[] arg2_2=new IPBValue[]{((c__w_open)this.Parent).sle_gh.Text,((c__w_open)this.Parent).sle_gh.Text};
 			DBStatement arg2_3=new DBStatement(arg2_1,arg2_2);
 			DBOutputVarInfo[] arg2_4= new DBOutputVarInfo[8];
-			arg2_4[0] = new DBOutputVarInfo((bool)false);
-			arg2_4[1] = new DBOutputVarInfo((bool)false);
-			arg2_4[2] = new DBOutputVarInfo((bool)false);
-			arg2_4[3] = new DBOutputVarInfo((bool)false);
-			arg2_4[4] = new DBOutputVarInfo((bool)false);
-			arg2_4[5] = new DBOutputVarInfo((bool)false);
-			arg2_4[6] = new DBOutputVarInfo((bool)false);
-			arg2_4[7] = new DBOutputVarInfo((bool)false);
+			arg2_4[0] = new DBOutputVarInfo(false);
+			arg2_4[1] = new DBOutputVarInfo(false);
+			arg2_4[2] = new DBOutputVarInfo(false);
+			arg2_4[3] = new DBOutputVarInfo(false);
+			arg2_4[4] = new DBOutputVarInfo(false);
+			arg2_4[5] = new DBOutputVarInfo(false);
+			arg2_4[6] = new DBOutputVarInfo(false);
+			arg2_4[7] = new DBOutputVarInfo(false);
 			DBStatement arg2_5=new DBStatement(arg2_3,arg2_4);
 			IPBValue[] arg2_6=new IPBValue[]{((c__w_open)this.Parent).sle_gh.Text,((c__w_open)this.Parent).sle_gh.Text};
-			IPBValue[] arg2_7=arg2_0;
-			PBSQL.Select(app_basethis_1,arg2_5,(IPBValue[])arg2_6,(IPBValue[])arg2_7,new PBDataType[]{PBDataType.PBString,PBDataType.PBLong,PBDataType.PBString,PBDataType.PBString,PBDataType.PBString,PBDataType.PBString,PBDataType.PBLong,PBDataType.PBString},c__rpt.GetCurrentApplication().sqlca);
+			PBSQL.Select(PBSession.CurrentSession.RTThis,arg2_5,arg2_6,arg2_0,new PBDataType[]{PBDataType.PBString,PBDataType.PBLong,PBDataType.PBString,PBDataType.PBString,PBDataType.PBString,PBDataType.PBString,PBDataType.PBLong,PBDataType.PBString},c__rpt.GetCurrentApplication().sqlca);
 			ls_Trueusername = (PBString)arg2_0[0];
 			ll_Password = (PBLong)arg2_0[1];
 			ls_online = (PBString)arg2_0[2];
@@ -242,11 +233,11 @@ public override PBLong clicked()
 		}
 		if (((bool)(PBSystemFunctions.Trim(ls_Logpass) != PBSystemFunctions.Trim(ls_Password)|(PBSystemFunctions.IsNull(ls_Logpass) & !(PBSystemFunctions.IsNull(ls_Password) | ls_Password==""))) ))
 		{
-			il_linput=il_linput + new PBInt((int)1);
+			il_linput=il_linput + new PBInt(1);
 			PBSystemFunctions.MessageBox("系统提示","操作员口令无效，请重新登录",new PBIconValue(PBIcon.Information),new PBButtonValue(PBButton.OK));
 			((c__w_open)this.Parent).sle_2.Text = "";
 			((c__w_open)this.Parent).sle_2.SetFocus();
-			if (((bool)(il_linput > new PBInt((int)2))))
+			if (((bool)(il_linput > new PBInt(2))))
 			{
 				PBApplication.CurrentApplication.Halt(true);
 				return new PBInt(0);
@@ -258,17 +249,17 @@ public override PBLong clicked()
 		PBSystemFunctions.Close((c__w_open)this.Parent);
 	}
 	}
-	catch (DivideByZeroException e_divideByZero)
+	catch (DivideByZeroException)
 	{
     PBRuntimeError.Throw(RuntimeErrorCode.DivideByZero);
     throw new Exception();
 	}
-	catch (NullReferenceException e_nullReference)
+	catch (NullReferenceException)
 	{
     PBRuntimeError.Throw(RuntimeErrorCode.Null);
     throw new Exception();
 	}
-	catch (IndexOutOfRangeException e_indexOutOfRange)
+	catch (IndexOutOfRangeException)
 	{
     PBRuntimeError.Throw(RuntimeErrorCode.IndexOutOfRange);
     throw new Exception();
@@ -284,13 +275,13 @@ public override PBLong clicked()
 }
 private void _init()
 {
-X = new PBInt((int)3515);
-Y = new PBInt((int)1588);
-Width = new PBInt((int)329);
-Height = new PBInt((int)104);
-TabOrder = new PBInt((int)30);
-TextSize = new PBInt((int)-9);
-Weight = new PBInt((int)400);
+X = new PBInt(3515);
+Y = new PBInt(1588);
+Width = new PBInt(329);
+Height = new PBInt(104);
+TabOrder = new PBInt(30);
+TextSize = new PBInt(-9);
+Weight = new PBInt(400);
 FontCharSet = new PBFontCharSetValue(PBFontCharSet.ANSI);
 FontPitch = new PBFontPitchValue(PBFontPitch.Variable);
 FontFamily = new PBFontFamilyValue(PBFontFamily.Swiss);
@@ -305,18 +296,18 @@ public c__cb_1()
 	this._init();
 }
 }
-[PBFieldInfoCollection(new object[] {"X",(int)786,typeof(PBInt),"Y",(int)220,typeof(PBInt),"Width",(int)3543,typeof(PBInt),"Height",(int)1700,typeof(PBInt),"OriginalSize",(bool)true,typeof(PBBoolean),"PictureName","ALTEVEL.bmp",typeof(PBString),"FocusRectangle",(bool)false,typeof(PBBoolean)})]
+[PBFieldInfoCollection(new object[] {"X",786,typeof(PBInt),"Y",220,typeof(PBInt),"Width",3543,typeof(PBInt),"Height",1700,typeof(PBInt),"OriginalSize",true,typeof(PBBoolean),"PictureName","ALTEVEL.bmp",typeof(PBString),"FocusRectangle",false,typeof(PBBoolean)})]
 public class c__p_1 : PBPicture 
 {
 private void _init()
 {
-X = new PBInt((int)786);
-Y = new PBInt((int)220);
-Width = new PBInt((int)3543);
-Height = new PBInt((int)1700);
-OriginalSize = new PBBoolean((bool)true);
+X = new PBInt(786);
+Y = new PBInt(220);
+Width = new PBInt(3543);
+Height = new PBInt(1700);
+OriginalSize = new PBBoolean(true);
 PictureName = new PBString("ALTEVEL.bmp");
-FocusRectangle = new PBBoolean((bool)false);
+FocusRectangle = new PBBoolean(false);
  ID = "p_1" ;
 OnInitialUpdate();
 }
