@@ -132,16 +132,16 @@ public override PBLong clicked()
 	PBString ls_Servername = PBString.DefaultValue;
 	PBString ls_Username = PBString.DefaultValue;
 	PBString ls_Password = PBString.DefaultValue;
-	PBString ls_Trueusername = PBString.DefaultValue;
+	PBString ls_operategroup = PBString.DefaultValue;
 	PBString ls_name = PBString.DefaultValue;
-	PBString ls_groupname = PBString.DefaultValue;
-	PBLong ll_Password = PBLong.DefaultValue;
-	PBString ls_online = PBString.DefaultValue;
+	PBString ls_fun = PBString.DefaultValue;
+	PBLong ll_employeeid = PBLong.DefaultValue;
+	PBString ls_userid = PBString.DefaultValue;
 	PBString ls_Logid = PBString.DefaultValue;
 	PBString ls_Logpass = PBString.DefaultValue;
 	PBString ls_Dblogpass = PBString.DefaultValue;
-	PBString ls_null = PBString.DefaultValue;
-	PBLong ll_ln = PBLong.DefaultValue;
+	PBString ls_online = PBString.DefaultValue;
+	PBLong ll_depaid = PBLong.DefaultValue;
 	PBRuntimeError runtimeError = null;
 
 	try
@@ -197,16 +197,16 @@ public override PBLong clicked()
 			IPBValue[] arg1_6=new IPBValue[]{((c__w_open)this.Parent).sle_gh.Text};
 			PBSQL.Select(PBSession.CurrentSession.RTThis,arg1_5,arg1_6,arg1_0,new PBDataType[]{PBDataType.PBString},c__rpt.GetCurrentApplication().sqlca);
 			ls_Logpass = (PBString)arg1_0[0];
-			ll_Password = new PBInt(0);
-			ls_online = "system";
-			ls_Trueusername = "system";
-			ll_ln = new PBInt(0);
-			ls_groupname = "";
+			ll_employeeid = new PBInt(0);
+			ls_userid = "system";
+			ls_operategroup = "system";
+			ll_depaid = new PBInt(0);
+			ls_fun = "";
 			ls_name = "系统管理员";
 		}
 		else
 		{
-			IPBValue[] arg2_0=new IPBValue[]{ls_Trueusername,ll_Password,ls_online,ls_name,ls_Logpass,ls_null,ll_ln,ls_groupname};
+			IPBValue[] arg2_0=new IPBValue[]{ls_operategroup,ll_employeeid,ls_userid,ls_name,ls_Logpass,ls_online,ll_depaid,ls_fun};
 			String[] arg2_1=new String[]{"select operategroup,employee.id,sys_operator.usersn,employee.name,sys_operator.password,sys_operator.online,employee.depaid,employee.fun "+"    from sys_operator left join employee on (sys_operator.employeeid = employee.id) "+"  where (sys_operator.usersn = "," or employee.number +'|' + employee.name = ",")"};
 			IPBValue[] arg2_2=new IPBValue[]{((c__w_open)this.Parent).sle_gh.Text,((c__w_open)this.Parent).sle_gh.Text};
 			DBStatement arg2_3=new DBStatement(arg2_1,arg2_2);
@@ -222,14 +222,14 @@ public override PBLong clicked()
 			DBStatement arg2_5=new DBStatement(arg2_3,arg2_4);
 			IPBValue[] arg2_6=new IPBValue[]{((c__w_open)this.Parent).sle_gh.Text,((c__w_open)this.Parent).sle_gh.Text};
 			PBSQL.Select(PBSession.CurrentSession.RTThis,arg2_5,arg2_6,arg2_0,new PBDataType[]{PBDataType.PBString,PBDataType.PBLong,PBDataType.PBString,PBDataType.PBString,PBDataType.PBString,PBDataType.PBString,PBDataType.PBLong,PBDataType.PBString},c__rpt.GetCurrentApplication().sqlca);
-			ls_Trueusername = (PBString)arg2_0[0];
-			ll_Password = (PBLong)arg2_0[1];
-			ls_online = (PBString)arg2_0[2];
+			ls_operategroup = (PBString)arg2_0[0];
+			ll_employeeid = (PBLong)arg2_0[1];
+			ls_userid = (PBString)arg2_0[2];
 			ls_name = (PBString)arg2_0[3];
 			ls_Logpass = (PBString)arg2_0[4];
-			ls_null = (PBString)arg2_0[5];
-			ll_ln = (PBLong)arg2_0[6];
-			ls_groupname = (PBString)arg2_0[7];
+			ls_online = (PBString)arg2_0[5];
+			ll_depaid = (PBLong)arg2_0[6];
+			ls_fun = (PBString)arg2_0[7];
 		}
 		if (((bool)(PBSystemFunctions.Trim(ls_Logpass) != PBSystemFunctions.Trim(ls_Password)|(PBSystemFunctions.IsNull(ls_Logpass) & !(PBSystemFunctions.IsNull(ls_Password) | ls_Password==""))) ))
 		{
@@ -244,7 +244,7 @@ public override PBLong clicked()
 			}
 			return new PBInt(0);
 		}
-		c__rpt.GetCurrentApplication().gs_userid = ls_online;
+		c__rpt.GetCurrentApplication().gs_userid = ls_userid;
 		PBSystemFunctions.Open<c__w_rpt_list>(ref c__rpt.GetCurrentApplication().w_rpt_list);
 		PBSystemFunctions.Close((c__w_open)this.Parent);
 	}
