@@ -22,7 +22,7 @@ public class c__f_conn_rptserver : Sybase.PowerBuilder.PBFunction_Object
 				Sybase.PowerBuilder.DB.PBSQL.Start(((Sybase.PowerBuilder.PBSessionBase)PBSession.CurrentSession).RTThis, c__rpt.GetCurrentApplication().sqlca, c__rpt.GetCurrentApplication().FreeDBLibraries);
 				// SQLCode 100 counts as success here; any other nonzero code shows the error text
 				// and returns 0.
-				if ((bool)((bool)(c__rpt.GetCurrentApplication().sqlca.SQLCode != new PBInt(0) & c__rpt.GetCurrentApplication().sqlca.SQLCode != new PBInt(100))))
+				if ((bool)(c__rpt.GetCurrentApplication().sqlca.SQLCode != new PBInt(0) & c__rpt.GetCurrentApplication().sqlca.SQLCode != new PBInt(100)))
 				{
 					Sybase.PowerBuilder.Web.PBSystemFunctions.MessageBox(new PBString("系统出错提示"), new PBString("请联系管理员,系统发生错误!数据库连接失败,错误为:") + c__rpt.GetCurrentApplication().sqlca.SQLErrText, new PBIconValue(Sybase.PowerBuilder.PBIcon.Exclamation));
 					return new PBInt(0);

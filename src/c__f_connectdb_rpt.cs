@@ -7,7 +7,7 @@ public class c__f_connectdb_rpt : Sybase.PowerBuilder.PBFunction_Object
 {
 	[Sybase.PowerBuilder.PBFunctionAttribute("f_connectdb_rpt", new string[] {"long"}, (Sybase.PowerBuilder.PBModifier)(0), (Sybase.PowerBuilder.PBFunctionType)(4))]
 	public static Sybase.PowerBuilder.PBInt f_connectdb_rpt(Sybase.PowerBuilder.PBLong rptid) {
-		Sybase.PowerBuilder.PBString noerr = Sybase.PowerBuilder.PBString.DefaultValue;
+		Sybase.PowerBuilder.PBString owndb = Sybase.PowerBuilder.PBString.DefaultValue;
 		Sybase.PowerBuilder.PBString dbparm = Sybase.PowerBuilder.PBString.DefaultValue;
 		Sybase.PowerBuilder.PBString dbvalue = Sybase.PowerBuilder.PBString.DefaultValue;
 		Sybase.PowerBuilder.PBString user = Sybase.PowerBuilder.PBString.DefaultValue;
@@ -22,7 +22,7 @@ public class c__f_connectdb_rpt : Sybase.PowerBuilder.PBFunction_Object
 				if ((bool)(c__f_conn_rptserver.f_conn_rptserver() == new PBInt(1)))
 				{
 					Sybase.PowerBuilder.IPBValue[] outputs = new IPBValue[4];
-					outputs[0] = noerr;
+					outputs[0] = owndb;
 					outputs[1] = dbvalue;
 					outputs[2] = user;
 					outputs[3] = pass;
@@ -30,14 +30,14 @@ public class c__f_connectdb_rpt : Sybase.PowerBuilder.PBFunction_Object
 					// report's own connection, so the lookup has to finish before sqlca is
 					// reconfigured.
 					Sybase.PowerBuilder.DB.PBSQL.Select(((Sybase.PowerBuilder.PBSessionBase)PBSession.CurrentSession).RTThis, new Sybase.PowerBuilder.DB.DBStatement(new Sybase.PowerBuilder.DB.DBStatement(new string[] {"select fvar10,FVar1,FVar2,FVar3     from sysrpt where fid = ", " "}, new Sybase.PowerBuilder.IPBValue[] {rptid}), new Sybase.PowerBuilder.DB.DBOutputVarInfo[] {new Sybase.PowerBuilder.DB.DBOutputVarInfo(false), new Sybase.PowerBuilder.DB.DBOutputVarInfo(false), new Sybase.PowerBuilder.DB.DBOutputVarInfo(false), new Sybase.PowerBuilder.DB.DBOutputVarInfo(false)}), new Sybase.PowerBuilder.IPBValue[] {rptid}, outputs, new Sybase.PowerBuilder.PBDataType[] {Sybase.PowerBuilder.PBDataType.String, Sybase.PowerBuilder.PBDataType.String, Sybase.PowerBuilder.PBDataType.String, Sybase.PowerBuilder.PBDataType.String}, c__rpt.GetCurrentApplication().sqlca);
-					noerr = (PBString)(outputs[0]);
+					owndb = (PBString)(outputs[0]);
 					dbvalue = (PBString)(outputs[1]);
 					user = (PBString)(outputs[2]);
 					pass = (PBString)(outputs[3]);
 					// Only a flag of "1" in fvar10 makes this reconnect to the report's own
 					// database; any other value, or no matching row, returns 1 and sqlca stays on
 					// the catalogue.
-					if ((bool)(noerr == new PBString("1")))
+					if ((bool)(owndb == new PBString("1")))
 					{
 						// The catalogue connection is closed here, before sqlca's settings are
 						// overwritten and started again against the report database.
@@ -54,7 +54,7 @@ public class c__f_connectdb_rpt : Sybase.PowerBuilder.PBFunction_Object
 						// SQLCode 100 is accepted along with 0, so only other codes count as a
 						// failed connection; the user sees the error text and the function returns
 						// 0.
-						if ((bool)((bool)(c__rpt.GetCurrentApplication().sqlca.SQLCode != new PBInt(0) & c__rpt.GetCurrentApplication().sqlca.SQLCode != new PBInt(100))))
+						if ((bool)(c__rpt.GetCurrentApplication().sqlca.SQLCode != new PBInt(0) & c__rpt.GetCurrentApplication().sqlca.SQLCode != new PBInt(100)))
 						{
 							Sybase.PowerBuilder.Web.PBSystemFunctions.MessageBox(new PBString("系统出错提示"), new PBString("数据库连接失败,错误为:") + c__rpt.GetCurrentApplication().sqlca.SQLErrText, new PBIconValue(Sybase.PowerBuilder.PBIcon.Exclamation));
 							return new PBInt(0);
