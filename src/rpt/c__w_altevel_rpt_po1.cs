@@ -60,7 +60,6 @@ namespace rpt {
 		[PBEvent("open")]
 		[PBEventToken(PBEventTokens.PBSeparator | PBEventTokens.PBSkip | PBEventTokens.PBEnd)]
 		public override PBLong open() {
-			PBLong If_1_result =PBLong.DefaultValue ;
 			// These defaults must match the literals tested in cb_1's clicked handler. Otherwise
 			// the first company is not mapped to its code, and "ALL" is not turned into the
 			// match-everything pattern.
@@ -78,7 +77,6 @@ namespace rpt {
 			[PBEvent("clicked")]
 			[PBEventToken(PBEventTokens.PBSeparator | PBEventTokens.PBSkip | PBEventTokens.PBEnd)]
 			public override PBLong clicked() {
-				PBLong If_1_result =PBLong.DefaultValue ;
 				((c__w_altevel_rpt_po1)this.Parent).dw_1.SaveAs();
 				return 0;
 			}
@@ -115,7 +113,6 @@ namespace rpt {
 			[PBEvent("clicked")]
 			[PBEventToken(PBEventTokens.PBSeparator | PBEventTokens.PBSkip | PBEventTokens.PBEnd)]
 			public override PBLong clicked() {
-				PBLong If_1_result =PBLong.DefaultValue ;
 				((c__w_altevel_rpt_po1)this.Parent).dw_1.Print();
 				return 0;
 			}
@@ -149,22 +146,21 @@ namespace rpt {
 			[PBEvent("clicked")]
 			[PBEventToken(PBEventTokens.PBSeparator | PBEventTokens.PBSkip | PBEventTokens.PBEnd)]
 			public override PBLong clicked() {
-				PBString ls_ddv;
+				PBString ls_company;
 				PBString ls_po_type;
 				PBString ls_date1;
 				PBString ls_date2;
-				PBRuntimeError q;
-				PBLong If_1_result =PBLong.DefaultValue ;
+				PBRuntimeError runtimeError;
 				try {
 					try {
-						// ls_ddv starts out as the company text the user chose; only the line
+						// ls_company starts out as the company text the user chose; only the line
 						// below replaces it with a code.
-						ls_ddv = ((c__w_altevel_rpt_po1)this.Parent).ddlb_1.Text;
+						ls_company = ((c__w_altevel_rpt_po1)this.Parent).ddlb_1.Text;
 						// Only the first company entry is translated to a code here. Every other
 						// entry from ddlb_1 reaches Retrieve as its display text unchanged, so a
 						// renamed item silently changes the company argument.
-						if (ls_ddv==new PBString("ALTEVEL")) {
-							ls_ddv = new PBString("03");
+						if (ls_company==new PBString("ALTEVEL")) {
+							ls_company = new PBString("03");
 						}
 						ls_po_type = ((c__w_altevel_rpt_po1)this.Parent).ddlb_2.Text;
 						// "%" alone is the match-everything pattern for the type argument. The
@@ -179,46 +175,46 @@ namespace rpt {
 						// month. The data object's date arguments have to accept this text form.
 						ls_date1 = PBSystemFunctions.String(((c__w_altevel_rpt_po1)this.Parent).dp_1.DateValue,new PBString("yyyy/mm/dd"));
 						ls_date2 = PBSystemFunctions.String(((c__w_altevel_rpt_po1)this.Parent).dp_2.DateValue,new PBString("yyyy/mm/dd"));
-						((c__rpt)c__rpt.GetCurrentApplication()).sqlca.DBMS =new PBString("OLE DB");
-						((c__rpt)c__rpt.GetCurrentApplication()).sqlca.LogPass =new PBString("<password>");
-						((c__rpt)c__rpt.GetCurrentApplication()).sqlca.LogID =new PBString("sa");
-						((c__rpt)c__rpt.GetCurrentApplication()).sqlca.AutoCommit =new PBBoolean(false);
-						((c__rpt)c__rpt.GetCurrentApplication()).sqlca.DBParm =new PBString("PROVIDER='SQLOLEDB',DATASOURCE='192.168.1.26',PROVIDERSTRING='database=account'");
+						c__rpt.GetCurrentApplication().sqlca.DBMS =new PBString("OLE DB");
+						c__rpt.GetCurrentApplication().sqlca.LogPass =new PBString("<password>");
+						c__rpt.GetCurrentApplication().sqlca.LogID =new PBString("sa");
+						c__rpt.GetCurrentApplication().sqlca.AutoCommit =new PBBoolean(false);
+						c__rpt.GetCurrentApplication().sqlca.DBParm =new PBString("PROVIDER='SQLOLEDB',DATASOURCE='192.168.1.26',PROVIDERSTRING='database=account'");
 						// Every click connects afresh with the settings above, which must be
 						// assigned before Start. The matching Stop calls below disconnect again,
 						// so no connection outlives one query.
-						Sybase.PowerBuilder.DB.PBSQL.Start(((Sybase.PowerBuilder.PBSessionBase)Sybase.PowerBuilder.Web.PBSession.CurrentSession).RTThis, ((c__rpt)c__rpt.GetCurrentApplication()).sqlca, ((c__rpt)c__rpt.GetCurrentApplication()).FreeDBLibraries);
+						Sybase.PowerBuilder.DB.PBSQL.Start(((Sybase.PowerBuilder.PBSessionBase)Sybase.PowerBuilder.Web.PBSession.CurrentSession).RTThis, c__rpt.GetCurrentApplication().sqlca, c__rpt.GetCurrentApplication().FreeDBLibraries);
 						// SQLCode 0 (success) and 100 (not found) both count as a usable
 						// connection. Any other code shows the database error text and returns
 						// before SetTransObject and Retrieve run. Because "&" is used, both
 						// comparisons are always evaluated.
-						if (((c__rpt)c__rpt.GetCurrentApplication()).sqlca.SQLCode!=((Sybase.PowerBuilder.PBLong)new PBInt(0))&((c__rpt)c__rpt.GetCurrentApplication()).sqlca.SQLCode!=((Sybase.PowerBuilder.PBLong)new PBInt(100))) {
-							Sybase.PowerBuilder.Web.PBSystemFunctions.MessageBox(new PBString("系统提示"),new PBString("请联系管理员,系统发生错误!数据库连接失败,错误为:")+((c__rpt)c__rpt.GetCurrentApplication()).sqlca.SQLErrText,new PBIconValue(PBIcon.Exclamation));
+						if (c__rpt.GetCurrentApplication().sqlca.SQLCode!=new PBInt(0)&c__rpt.GetCurrentApplication().sqlca.SQLCode!=new PBInt(100)) {
+							Sybase.PowerBuilder.Web.PBSystemFunctions.MessageBox(new PBString("系统提示"),new PBString("请联系管理员,系统发生错误!数据库连接失败,错误为:")+c__rpt.GetCurrentApplication().sqlca.SQLErrText,new PBIconValue(PBIcon.Exclamation));
 							return 0;
 						}
-						((c__w_altevel_rpt_po1)this.Parent).dw_1.SetTransObject(((c__rpt)c__rpt.GetCurrentApplication()).sqlca);
-						((c__w_altevel_rpt_po1)this.Parent).dw_1.Retrieve(ls_ddv,ls_po_type,ls_date1,ls_date2);
+						((c__w_altevel_rpt_po1)this.Parent).dw_1.SetTransObject(c__rpt.GetCurrentApplication().sqlca);
+						((c__w_altevel_rpt_po1)this.Parent).dw_1.Retrieve(ls_company,ls_po_type,ls_date1,ls_date2);
 						// Disconnecting right after Retrieve means the rows already shown stay in
 						// dw_1 while the session holds no open connection.
-						Sybase.PowerBuilder.DB.PBSQL.Stop(((Sybase.PowerBuilder.PBSessionBase)Sybase.PowerBuilder.Web.PBSession.CurrentSession).RTThis, ((c__rpt)c__rpt.GetCurrentApplication()).sqlca);
-					} catch (System.DivideByZeroException DivideByZero) {
+						Sybase.PowerBuilder.DB.PBSQL.Stop(((Sybase.PowerBuilder.PBSessionBase)Sybase.PowerBuilder.Web.PBSession.CurrentSession).RTThis, c__rpt.GetCurrentApplication().sqlca);
+					} catch (System.DivideByZeroException) {
 						PBRuntimeError.Throw(RuntimeErrorCode.DivideByZero);
 						throw new System.Exception();
-					} catch (System.NullReferenceException Nullptr) {
+					} catch (System.NullReferenceException) {
 						PBRuntimeError.Throw(RuntimeErrorCode.NullObject);
 						throw new System.Exception();
-					} catch (System.IndexOutOfRangeException BoundsErr) {
+					} catch (System.IndexOutOfRangeException) {
 						PBRuntimeError.Throw(RuntimeErrorCode.ArrayOutOfBounds);
 						throw new System.Exception();
 					}
 				} catch (PBRuntimeErrorE RuntimeErr) {
-					q = RuntimeErr.E;
+					runtimeError = RuntimeErr.E;
 					// Disconnects on the error path as well, so a failure during retrieval does
 					// not leave the connection open for the next click.
-					Sybase.PowerBuilder.DB.PBSQL.Stop(((Sybase.PowerBuilder.PBSessionBase)Sybase.PowerBuilder.Web.PBSession.CurrentSession).RTThis, ((c__rpt)c__rpt.GetCurrentApplication()).sqlca);
+					Sybase.PowerBuilder.DB.PBSQL.Stop(((Sybase.PowerBuilder.PBSessionBase)Sybase.PowerBuilder.Web.PBSession.CurrentSession).RTThis, c__rpt.GetCurrentApplication().sqlca);
 					// The runtime error text is shown to the user, and the handler returns 0 like
 					// the normal path does.
-					Sybase.PowerBuilder.Web.PBSystemFunctions.MessageBox(new PBString("error系统提示"),new PBString("请联系管理员,系统发生错误:")+q.GetMessage());
+					Sybase.PowerBuilder.Web.PBSystemFunctions.MessageBox(new PBString("error系统提示"),new PBString("请联系管理员,系统发生错误:")+runtimeError.GetMessage());
 					return 0;
 				}
 				return 0;
@@ -459,7 +455,7 @@ namespace rpt {
 				this.MinDate = PBSystemFunctions.Date(new PBString("1800-01-01"));
 				// The end date starts at a fixed value instead of today, so the user has to move
 				// it for a current report.
-				this.Value = PBSystemFunctions.DateTime(PBSystemFunctions.Date(new PBString("2009-12-07")),PBSystemFunctions.Time(new PBString("13:10:17.000000")));;
+				this.Value = PBSystemFunctions.DateTime(PBSystemFunctions.Date(new PBString("2009-12-07")),PBSystemFunctions.Time(new PBString("13:10:17.000000")));
 				this.TextSize = -9;
 				this.FontCharSet = PBFontCharSet.AnsiCharset;
 				this.FontPitch = PBFontPitch.Variable;
@@ -492,7 +488,7 @@ namespace rpt {
 				this.MinDate = PBSystemFunctions.Date(new PBString("1800-01-01"));
 				// The start date starts at the same fixed value as the end date. Running the query
 				// without changing either picker therefore asks for that single day only.
-				this.Value = PBSystemFunctions.DateTime(PBSystemFunctions.Date(new PBString("2009-12-07")),PBSystemFunctions.Time(new PBString("13:10:17.000000")));;
+				this.Value = PBSystemFunctions.DateTime(PBSystemFunctions.Date(new PBString("2009-12-07")),PBSystemFunctions.Time(new PBString("13:10:17.000000")));
 				this.TextSize = -9;
 				this.FontCharSet = PBFontCharSet.AnsiCharset;
 				this.FontPitch = PBFontPitch.Variable;
