@@ -36,13 +36,13 @@ public partial class c__w_rpt_list : PBWindow
 		[PBEvent("doubleclicked")]
 		public override PBLong doubleclicked(PBInt xpos, PBInt ypos, PBLong row, PBDWObject dwo)
 		{
-			PBLong m_row = PBLong.DefaultValue;
+			PBLong m_rptid = PBLong.DefaultValue;
 			PBString m_querystring = PBString.DefaultValue;
-			PBString m_reprtconfigen = PBString.DefaultValue;
-			PBString m_reprtconfCh = PBString.DefaultValue;
+			PBString m_cachedform = PBString.DefaultValue;
+			PBString m_cachedrpt = PBString.DefaultValue;
 			PBString ls_errbuffer = PBString.DefaultValue;
-			PBString m_rptcolumnengName = PBString.DefaultValue;
-			PBBlob m_syntaxfull = PBBlob.DefaultValue;
+			PBString m_syntaxname = PBString.DefaultValue;
+			PBBlob m_rptsyntax = PBBlob.DefaultValue;
 			PBBlob m_fcanshuSyntax = PBBlob.DefaultValue;
 			PBBlob m_fcanshuData = PBBlob.DefaultValue;
 			PBDateTime ldt_date = PBDateTime.DefaultValue;
@@ -53,47 +53,47 @@ public partial class c__w_rpt_list : PBWindow
 				((c__w_rpt_list)Parent).tablist.page1.dw_1.Reset();
 				((c__w_rpt_list)Parent).tablist.page2.dw_2.Reset();
 				((c__w_rpt_list)Parent).tablist.SelectedTab = 1;
-				// With an empty list, gl_rptid and m_row keep their earlier values. The names
+				// With an empty list, gl_rptid and m_rptid keep their earlier values. The names
 				// built below then use whatever those values hold.
 				if ((bool)(((c__w_rpt_list)Parent).dw_rpt_list.RowCount() != 0))
 				{
 					((c__w_rpt_list)Parent).gl_rptid = 0;
-					m_row = 0;
+					m_rptid = 0;
 					// The FID of the current row becomes the report id. Everything below keys on
 					// it: the syntax names, the log rows and the database chosen by
 					// f_connectdb_rpt.
-					m_row = (PBLong)((c__w_rpt_list)Parent).dw_rpt_list.GetItemNumber(((c__w_rpt_list)Parent).dw_rpt_list.GetRow(), "FID");
-					((c__w_rpt_list)Parent).gl_rptid = m_row;
+					m_rptid = (PBLong)((c__w_rpt_list)Parent).dw_rpt_list.GetItemNumber(((c__w_rpt_list)Parent).dw_rpt_list.GetRow(), "FID");
+					((c__w_rpt_list)Parent).gl_rptid = m_rptid;
 					// The column "string" holds the parameter values of the last run in this
 					// session. The run event writes it, and it takes precedence over the saved log
 					// data further down.
 					m_querystring = ((c__w_rpt_list)Parent).dw_rpt_list.GetItemString(((c__w_rpt_list)Parent).dw_rpt_list.GetRow(), "string");
-					m_reprtconfigen = ((c__w_rpt_list)Parent).dw_rpt_list.GetItemString(((c__w_rpt_list)Parent).dw_rpt_list.GetRow(), "string1");
+					m_cachedform = ((c__w_rpt_list)Parent).dw_rpt_list.GetItemString(((c__w_rpt_list)Parent).dw_rpt_list.GetRow(), "string1");
 					// Null and empty are both normalized to "". The later checks compare with ""
 					// only, so a null cache still counts as "not cached".
-					if ((bool)((m_reprtconfigen == "") | PBSystemFunctions.IsNull(m_reprtconfigen)))
+					if ((bool)((m_cachedform == "") | PBSystemFunctions.IsNull(m_cachedform)))
 					{
-						m_reprtconfigen = "";
+						m_cachedform = "";
 					}
-					m_reprtconfCh = ((c__w_rpt_list)Parent).dw_rpt_list.GetItemString(((c__w_rpt_list)Parent).dw_rpt_list.GetRow(), "string2");
-					if ((bool)((m_reprtconfCh == "") | PBSystemFunctions.IsNull(m_reprtconfCh)))
+					m_cachedrpt = ((c__w_rpt_list)Parent).dw_rpt_list.GetItemString(((c__w_rpt_list)Parent).dw_rpt_list.GetRow(), "string2");
+					if ((bool)((m_cachedrpt == "") | PBSystemFunctions.IsNull(m_cachedrpt)))
 					{
-						m_reprtconfCh = "";
+						m_cachedrpt = "";
 					}
 				}
 				// The form syntax is stored under a derived name. For example, report id 42 gives
 				// "rptcanshuform42".
-				m_rptcolumnengName = "rptcanshuform" + PBSystemFunctions.String(((c__w_rpt_list)Parent).gl_rptid);
+				m_syntaxname = "rptcanshuform" + PBSystemFunctions.String(((c__w_rpt_list)Parent).gl_rptid);
 				// The form syntax is fetched from the server only when string1 is still empty.
 				// After the first load, the cached syntax from the list row is used instead.
-				if ((bool)((m_rptcolumnengName != "") & !PBSystemFunctions.IsNull(m_rptcolumnengName) & (m_reprtconfigen == "")))
+				if ((bool)((m_syntaxname != "") & !PBSystemFunctions.IsNull(m_syntaxname) & (m_cachedform == "")))
 				{
 					if ((bool)(c__f_conn_rptserver.f_conn_rptserver() == 1))
 					{
 						lv_result = new IPBValue[] { m_fcanshuSyntax };
 						// RptSyntax2 is read for the matching dwsyntax entry. Only rows with state
 						// = 1 are used.
-						PBSQL.SelectBlob(((PBSessionBase)PBSession.CurrentSession).RTThis, new DBStatement(new DBStatement(new string[] { "selectblob t2.RptSyntax2  from dwsyntax t1,dwSysRpt t2 WHERE t1.fid = t2.fid and t1.reportdwnumber = ", "    and t1.state = 1 " }, new IPBValue[] { m_rptcolumnengName }), new DBOutputVarInfo[] { new DBOutputVarInfo(false) }), new IPBValue[] { m_rptcolumnengName }, lv_result, c__rpt.GetCurrentApplication().sqlca);
+						PBSQL.SelectBlob(((PBSessionBase)PBSession.CurrentSession).RTThis, new DBStatement(new DBStatement(new string[] { "selectblob t2.RptSyntax2  from dwsyntax t1,dwSysRpt t2 WHERE t1.fid = t2.fid and t1.reportdwnumber = ", "    and t1.state = 1 " }, new IPBValue[] { m_syntaxname }), new DBOutputVarInfo[] { new DBOutputVarInfo(false) }), new IPBValue[] { m_syntaxname }, lv_result, c__rpt.GetCurrentApplication().sqlca);
 						m_fcanshuSyntax = (PBBlob)lv_result[0];
 						lv_result = new IPBValue[] { ldt_date };
 						// Finds the user's most recent logged run of this report. Its rptdate is
@@ -172,9 +172,9 @@ public partial class c__w_rpt_list : PBWindow
 					}
 					// Builds the form from the cached syntax. The input source rules are the same
 					// as in the uncached branch above.
-					if ((bool)(PBSystemFunctions.Len(PBSystemFunctions.String(m_reprtconfigen)) != 0))
+					if ((bool)(PBSystemFunctions.Len(PBSystemFunctions.String(m_cachedform)) != 0))
 					{
-						((c__w_rpt_list)Parent).tablist.page1.dw_1.Create(PBSystemFunctions.String(m_reprtconfigen), ref ls_errbuffer);
+						((c__w_rpt_list)Parent).tablist.page1.dw_1.Create(PBSystemFunctions.String(m_cachedform), ref ls_errbuffer);
 						if ((bool)(c__f_connectdb_rpt.f_connectdb_rpt(((c__w_rpt_list)Parent).gl_rptid) == 1))
 						{
 							((c__w_rpt_list)Parent).tablist.page1.dw_1.SetTransObject(c__rpt.GetCurrentApplication().sqlca);
@@ -209,39 +209,39 @@ public partial class c__w_rpt_list : PBWindow
 					}
 				}
 				// The result layout name is "rpt" plus the report id; for example, 42 gives
-				// "rpt42". It uses m_row, which holds the same FID as gl_rptid.
-				m_rptcolumnengName = "rpt" + PBSystemFunctions.String(m_row);
+				// "rpt42". It uses m_rptid, which holds the same FID as gl_rptid.
+				m_syntaxname = "rpt" + PBSystemFunctions.String(m_rptid);
 				// The layout is read from the server only when string2 holds no cached layout.
-				if ((bool)((m_rptcolumnengName != "") & !PBSystemFunctions.IsNull(((c__w_rpt_list)Parent).gl_rptid) & (m_reprtconfCh == "")))
+				if ((bool)((m_syntaxname != "") & !PBSystemFunctions.IsNull(((c__w_rpt_list)Parent).gl_rptid) & (m_cachedrpt == "")))
 				{
 					if ((bool)(c__f_conn_rptserver.f_conn_rptserver() == 1))
 					{
-						lv_result = new IPBValue[] { m_syntaxfull };
-						PBSQL.SelectBlob(((PBSessionBase)PBSession.CurrentSession).RTThis, new DBStatement(new DBStatement(new string[] { "selectblob t2.RptSyntax2  from dwsyntax t1,dwSysRpt t2 WHERE t1.fid = t2.fid and t1.reportdwnumber = ", "    and t1.state = 1 " }, new IPBValue[] { m_rptcolumnengName }), new DBOutputVarInfo[] { new DBOutputVarInfo(false) }), new IPBValue[] { m_rptcolumnengName }, lv_result, c__rpt.GetCurrentApplication().sqlca);
-						m_syntaxfull = (PBBlob)lv_result[0];
+						lv_result = new IPBValue[] { m_rptsyntax };
+						PBSQL.SelectBlob(((PBSessionBase)PBSession.CurrentSession).RTThis, new DBStatement(new DBStatement(new string[] { "selectblob t2.RptSyntax2  from dwsyntax t1,dwSysRpt t2 WHERE t1.fid = t2.fid and t1.reportdwnumber = ", "    and t1.state = 1 " }, new IPBValue[] { m_syntaxname }), new DBOutputVarInfo[] { new DBOutputVarInfo(false) }), new IPBValue[] { m_syntaxname }, lv_result, c__rpt.GetCurrentApplication().sqlca);
+						m_rptsyntax = (PBBlob)lv_result[0];
 						PBSQL.Stop(((PBSessionBase)PBSession.CurrentSession).RTThis, c__rpt.GetCurrentApplication().sqlca);
 						// A report without a layout cannot run. The user is told to contact the
 						// administrator and the event stops, with page 2 left empty.
-						if ((bool)(PBSystemFunctions.Len(PBSystemFunctions.String(m_syntaxfull)) != 0))
+						if ((bool)(PBSystemFunctions.Len(PBSystemFunctions.String(m_rptsyntax)) != 0))
 						{
-							((c__w_rpt_list)Parent).tablist.page2.dw_2.Create(PBSystemFunctions.String(m_syntaxfull), ref ls_errbuffer);
-							((c__w_rpt_list)Parent).dw_rpt_list.SetItem(((c__w_rpt_list)Parent).dw_rpt_list.GetRow(), "string2", (PBAny)m_syntaxfull);
+							((c__w_rpt_list)Parent).tablist.page2.dw_2.Create(PBSystemFunctions.String(m_rptsyntax), ref ls_errbuffer);
+							((c__w_rpt_list)Parent).dw_rpt_list.SetItem(((c__w_rpt_list)Parent).dw_rpt_list.GetRow(), "string2", (PBAny)m_rptsyntax);
 						}
 						else
 						{
 							PBWebFunctions.MessageBox("系统出错提示", "没有找到报表格式,请联系管理员!");
 							return 0;
 						}
-						((c__w_rpt_list)Parent).dw_rpt_list.SetItem(((c__w_rpt_list)Parent).dw_rpt_list.GetRow(), "string2", (PBAny)m_syntaxfull);
+						((c__w_rpt_list)Parent).dw_rpt_list.SetItem(((c__w_rpt_list)Parent).dw_rpt_list.GetRow(), "string2", (PBAny)m_rptsyntax);
 					}
 				}
 				else
 				{
 					// Cached layout path. An empty cache here also ends with the missing-layout
 					// message.
-					if ((bool)(PBSystemFunctions.Len(PBSystemFunctions.String(m_reprtconfCh)) != 0))
+					if ((bool)(PBSystemFunctions.Len(PBSystemFunctions.String(m_cachedrpt)) != 0))
 					{
-						((c__w_rpt_list)Parent).tablist.page2.dw_2.Create(PBSystemFunctions.String(m_reprtconfCh), ref ls_errbuffer);
+						((c__w_rpt_list)Parent).tablist.page2.dw_2.Create(PBSystemFunctions.String(m_cachedrpt), ref ls_errbuffer);
 					}
 					else
 					{
@@ -251,11 +251,11 @@ public partial class c__w_rpt_list : PBWindow
 				}
 				((c__w_rpt_list)Parent).tablist.page2.dw_2.Modify("DataWindow.HTMLDW = 'yes'");
 			}
-			catch (PBRuntimeErrorE e_W_RPT_LIST_OBJECT)
+			catch (PBRuntimeErrorE e0)
 			{
 				// Any runtime error is shown to the user with its message. The event still returns
 				// 0.
-				runtimeError = e_W_RPT_LIST_OBJECT.E;
+				runtimeError = e0.E;
 				PBWebFunctions.MessageBox("系统出错提示", "请联系管理员,系统发生错误:" + runtimeError.GetMessage());
 				return 0;
 			}
@@ -351,20 +351,20 @@ public partial class c__w_rpt_list : PBWindow
 				{
 					PBInt li_col = PBInt.DefaultValue;
 					PBLong li_valuecol = PBLong.DefaultValue;
-					PBLong m_row = PBLong.DefaultValue;
+					PBLong m_argno = PBLong.DefaultValue;
 					PBString ls_colname = PBString.DefaultValue;
 					PBString ls_colengname = PBString.DefaultValue;
 					PBString ls_coltype = PBString.DefaultValue;
 					PBString m_value = PBString.DefaultValue;
-					PBString ls_type = PBString.DefaultValue;
+					PBString ls_visible = PBString.DefaultValue;
 					PBArray str_param = new PBUnboundedArray(typeof(c__str_value));
-					PBLong li_ParamValue = 0;
-					PBString ls_rpsql = PBString.DefaultValue;
-					PBString ls_syntaxl = PBString.DefaultValue;
-					PBString ls_syntex2 = PBString.DefaultValue;
-					PBLong li_rqs = PBLong.DefaultValue;
-					PBString ls_xmldata = PBString.DefaultValue;
-					PBString ls_rptxml = PBString.DefaultValue;
+					PBLong li_paramcount = 0;
+					PBString ls_typeprefix = PBString.DefaultValue;
+					PBString ls_formdata = PBString.DefaultValue;
+					PBString ls_rptdata = PBString.DefaultValue;
+					PBLong li_listrow = PBLong.DefaultValue;
+					PBString ls_formsyntax = PBString.DefaultValue;
+					PBString ls_rptsyntax = PBString.DefaultValue;
 					PBLong ll_rows = PBLong.DefaultValue;
 					PBDateTime ldt_tempdata = PBDateTime.DefaultValue;
 					PBBlob ls_blob = PBBlob.DefaultValue;
@@ -383,7 +383,7 @@ public partial class c__w_rpt_list : PBWindow
 						// Walks every column of the form by its position number. Only visible
 						// columns count as parameters; hidden ones are skipped.
 						li_col = PBSystemFunctions.Integer(((c__w_rpt_list)Parent.Parent.Parent).tablist.page1.dw_1.Describe("datawindow.column.count"));
-						for (li_valuecol = 1; (bool)(li_valuecol <= li_col); li_valuecol += (PBLong)1)
+						for (li_valuecol = 1; (bool)(li_valuecol <= li_col); li_valuecol += 1)
 						{
 							// Builds a Describe expression of the form "#3.Name", which returns
 							// the name of column number 3.
@@ -392,30 +392,30 @@ public partial class c__w_rpt_list : PBWindow
 							// A parameter's header text object is named after its column plus
 							// "_t". Its text carries the argument order number.
 							ls_colname = ((c__w_rpt_list)Parent.Parent.Parent).tablist.page1.dw_1.Describe(ls_colengname + "_t.text");
-							ls_type = ((c__w_rpt_list)Parent.Parent.Parent).tablist.page1.dw_1.Describe(ls_colengname + ".visible");
-							if ((bool)(ls_type == "1"))
+							ls_visible = ((c__w_rpt_list)Parent.Parent.Parent).tablist.page1.dw_1.Describe(ls_colengname + ".visible");
+							if ((bool)(ls_visible == "1"))
 							{
 								// Rule for parameters: the first two characters of the header text
 								// must be the argument's position. For example, a header starting
 								// "03" makes it the third retrieval argument.
 								if ((bool)PBSystemFunctions.IsNumber(PBSystemFunctions.Left(ls_colname, 2)))
 								{
-									m_row = PBSystemFunctions.Long(PBSystemFunctions.Left(ls_colname, 2));
+									m_argno = PBSystemFunctions.Long(PBSystemFunctions.Left(ls_colname, 2));
 								}
 								else
 								{
 									// One badly named visible column stops the whole run before
 									// anything is retrieved or logged.
 									PBWebFunctions.MessageBox("系统提示", "参数命名不符合要求,前两位必须为参数顺序号!");
-									m_row = 0;
+									m_argno = 0;
 									return 0;
 								}
 								ls_coltype = ((c__w_rpt_list)Parent.Parent.Parent).tablist.page1.dw_1.Describe(ls_colengname + ".coltype");
 								// Only the first two letters of the column type decide the
 								// handling: CH for char, DA for date and datetime, DE for decimal,
 								// IN, LO, NU, RE and UL for int, long, number, real and ulong.
-								ls_rpsql = PBSystemFunctions.Upper(PBSystemFunctions.Left(ls_coltype, 2));
-								if ((bool)(ls_rpsql == "CH"))
+								ls_typeprefix = PBSystemFunctions.Upper(PBSystemFunctions.Left(ls_coltype, 2));
+								if ((bool)(ls_typeprefix == "CH"))
 								{
 									m_value = ((c__w_rpt_list)Parent.Parent.Parent).tablist.page1.dw_1.GetItemString(1, ls_colengname);
 									if ((bool)((m_value == "") | PBSystemFunctions.IsNull(m_value)))
@@ -425,7 +425,7 @@ public partial class c__w_rpt_list : PBWindow
 										m_value = "%";
 									}
 								}
-								else if ((bool)(ls_rpsql == "DA"))
+								else if ((bool)(ls_typeprefix == "DA"))
 								{
 									// Dates are passed as text in yyyy/mm/dd form. For example, 5
 									// March 2024 becomes "2024/03/05".
@@ -437,7 +437,7 @@ public partial class c__w_rpt_list : PBWindow
 										m_value = "1900/01/01";
 									}
 								}
-								else if ((bool)(ls_rpsql == "DE" | ls_rpsql == "IN" | ls_rpsql == "LO" | ls_rpsql == "NU" | ls_rpsql == "RE" | ls_rpsql == "UL"))
+								else if ((bool)(ls_typeprefix == "DE" | ls_typeprefix == "IN" | ls_typeprefix == "LO" | ls_typeprefix == "NU" | ls_typeprefix == "RE" | ls_typeprefix == "UL"))
 								{
 									m_value = PBSystemFunctions.String(((c__w_rpt_list)Parent.Parent.Parent).tablist.page1.dw_1.GetItemNumber(1, ls_colengname));
 									if ((bool)((m_value == "") | PBSystemFunctions.IsNull(m_value)))
@@ -446,13 +446,13 @@ public partial class c__w_rpt_list : PBWindow
 										m_value = "0";
 									}
 								}
-								// li_ParamValue counts the visible parameters. A column of any
+								// li_paramcount counts the visible parameters. A column of any
 								// other type is still counted, but m_value keeps the value set for
 								// the previous parameter.
-								li_ParamValue += (PBLong)1;
-								((c__str_value)str_param[str_param.Extend((int)m_row)]).findexid = m_row;
-								((c__str_value)str_param[str_param.Extend((int)m_row)]).valuetype = PBSystemFunctions.Upper(PBSystemFunctions.Left(ls_coltype, 2));
-								((c__str_value)str_param[str_param.Extend((int)m_row)]).value = m_value;
+								li_paramcount += 1;
+								((c__str_value)str_param[str_param.Extend((int)m_argno)]).findexid = m_argno;
+								((c__str_value)str_param[str_param.Extend((int)m_argno)]).valuetype = PBSystemFunctions.Upper(PBSystemFunctions.Left(ls_coltype, 2));
+								((c__str_value)str_param[str_param.Extend((int)m_argno)]).value = m_value;
 							}
 						}
 						// The result runs against the report's own database. Without a connection,
@@ -469,124 +469,124 @@ public partial class c__w_rpt_list : PBWindow
 						// 1..n without gaps. For example, with numbers 1, 2 and 4 the count is 3,
 						// and the value at index 4 is never passed. Retrieve is called only for 0
 						// to 25 parameters; with more, none of these branches runs.
-						if ((bool)(li_ParamValue == 0))
+						if ((bool)(li_paramcount == 0))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve();
 						}
-						if ((bool)(li_ParamValue == 1))
+						if ((bool)(li_paramcount == 1))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value);
 						}
-						if ((bool)(li_ParamValue == 2))
+						if ((bool)(li_paramcount == 2))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value);
 						}
-						if ((bool)(li_ParamValue == 3))
+						if ((bool)(li_paramcount == 3))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value);
 						}
-						if ((bool)(li_ParamValue == 4))
+						if ((bool)(li_paramcount == 4))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value, ((c__str_value)str_param[4]).value);
 						}
-						if ((bool)(li_ParamValue == 5))
+						if ((bool)(li_paramcount == 5))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value, ((c__str_value)str_param[4]).value, ((c__str_value)str_param[5]).value);
 						}
-						if ((bool)(li_ParamValue == 6))
+						if ((bool)(li_paramcount == 6))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value, ((c__str_value)str_param[4]).value, ((c__str_value)str_param[5]).value, ((c__str_value)str_param[6]).value);
 						}
-						if ((bool)(li_ParamValue == 7))
+						if ((bool)(li_paramcount == 7))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value, ((c__str_value)str_param[4]).value, ((c__str_value)str_param[5]).value, ((c__str_value)str_param[6]).value, ((c__str_value)str_param[7]).value);
 						}
-						if ((bool)(li_ParamValue == 8))
+						if ((bool)(li_paramcount == 8))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value, ((c__str_value)str_param[4]).value, ((c__str_value)str_param[5]).value, ((c__str_value)str_param[6]).value, ((c__str_value)str_param[7]).value, ((c__str_value)str_param[8]).value);
 						}
-						if ((bool)(li_ParamValue == 9))
+						if ((bool)(li_paramcount == 9))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value, ((c__str_value)str_param[4]).value, ((c__str_value)str_param[5]).value, ((c__str_value)str_param[6]).value, ((c__str_value)str_param[7]).value, ((c__str_value)str_param[8]).value, ((c__str_value)str_param[9]).value);
 						}
-						if ((bool)(li_ParamValue == 10))
+						if ((bool)(li_paramcount == 10))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value, ((c__str_value)str_param[4]).value, ((c__str_value)str_param[5]).value, ((c__str_value)str_param[6]).value, ((c__str_value)str_param[7]).value, ((c__str_value)str_param[8]).value, ((c__str_value)str_param[9]).value, ((c__str_value)str_param[10]).value);
 						}
-						if ((bool)(li_ParamValue == 11))
+						if ((bool)(li_paramcount == 11))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value, ((c__str_value)str_param[4]).value, ((c__str_value)str_param[5]).value, ((c__str_value)str_param[6]).value, ((c__str_value)str_param[7]).value, ((c__str_value)str_param[8]).value, ((c__str_value)str_param[9]).value, ((c__str_value)str_param[10]).value, ((c__str_value)str_param[11]).value);
 						}
-						if ((bool)(li_ParamValue == 12))
+						if ((bool)(li_paramcount == 12))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value, ((c__str_value)str_param[4]).value, ((c__str_value)str_param[5]).value, ((c__str_value)str_param[6]).value, ((c__str_value)str_param[7]).value, ((c__str_value)str_param[8]).value, ((c__str_value)str_param[9]).value, ((c__str_value)str_param[10]).value, ((c__str_value)str_param[11]).value, ((c__str_value)str_param[12]).value);
 						}
-						if ((bool)(li_ParamValue == 13))
+						if ((bool)(li_paramcount == 13))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value, ((c__str_value)str_param[4]).value, ((c__str_value)str_param[5]).value, ((c__str_value)str_param[6]).value, ((c__str_value)str_param[7]).value, ((c__str_value)str_param[8]).value, ((c__str_value)str_param[9]).value, ((c__str_value)str_param[10]).value, ((c__str_value)str_param[11]).value, ((c__str_value)str_param[12]).value, ((c__str_value)str_param[13]).value);
 						}
-						if ((bool)(li_ParamValue == 14))
+						if ((bool)(li_paramcount == 14))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value, ((c__str_value)str_param[4]).value, ((c__str_value)str_param[5]).value, ((c__str_value)str_param[6]).value, ((c__str_value)str_param[7]).value, ((c__str_value)str_param[8]).value, ((c__str_value)str_param[9]).value, ((c__str_value)str_param[10]).value, ((c__str_value)str_param[11]).value, ((c__str_value)str_param[12]).value, ((c__str_value)str_param[13]).value, ((c__str_value)str_param[14]).value);
 						}
-						if ((bool)(li_ParamValue == 15))
+						if ((bool)(li_paramcount == 15))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value, ((c__str_value)str_param[4]).value, ((c__str_value)str_param[5]).value, ((c__str_value)str_param[6]).value, ((c__str_value)str_param[7]).value, ((c__str_value)str_param[8]).value, ((c__str_value)str_param[9]).value, ((c__str_value)str_param[10]).value, ((c__str_value)str_param[11]).value, ((c__str_value)str_param[12]).value, ((c__str_value)str_param[13]).value, ((c__str_value)str_param[14]).value, ((c__str_value)str_param[15]).value);
 						}
-						if ((bool)(li_ParamValue == 16))
+						if ((bool)(li_paramcount == 16))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value, ((c__str_value)str_param[4]).value, ((c__str_value)str_param[5]).value, ((c__str_value)str_param[6]).value, ((c__str_value)str_param[7]).value, ((c__str_value)str_param[8]).value, ((c__str_value)str_param[9]).value, ((c__str_value)str_param[10]).value, ((c__str_value)str_param[11]).value, ((c__str_value)str_param[12]).value, ((c__str_value)str_param[13]).value, ((c__str_value)str_param[14]).value, ((c__str_value)str_param[15]).value, ((c__str_value)str_param[16]).value);
 						}
-						if ((bool)(li_ParamValue == 17))
+						if ((bool)(li_paramcount == 17))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value, ((c__str_value)str_param[4]).value, ((c__str_value)str_param[5]).value, ((c__str_value)str_param[6]).value, ((c__str_value)str_param[7]).value, ((c__str_value)str_param[8]).value, ((c__str_value)str_param[9]).value, ((c__str_value)str_param[10]).value, ((c__str_value)str_param[11]).value, ((c__str_value)str_param[12]).value, ((c__str_value)str_param[13]).value, ((c__str_value)str_param[14]).value, ((c__str_value)str_param[15]).value, ((c__str_value)str_param[16]).value, ((c__str_value)str_param[17]).value);
 						}
-						if ((bool)(li_ParamValue == 18))
+						if ((bool)(li_paramcount == 18))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value, ((c__str_value)str_param[4]).value, ((c__str_value)str_param[5]).value, ((c__str_value)str_param[6]).value, ((c__str_value)str_param[7]).value, ((c__str_value)str_param[8]).value, ((c__str_value)str_param[9]).value, ((c__str_value)str_param[10]).value, ((c__str_value)str_param[11]).value, ((c__str_value)str_param[12]).value, ((c__str_value)str_param[13]).value, ((c__str_value)str_param[14]).value, ((c__str_value)str_param[15]).value, ((c__str_value)str_param[16]).value, ((c__str_value)str_param[17]).value, ((c__str_value)str_param[18]).value);
 						}
-						if ((bool)(li_ParamValue == 19))
+						if ((bool)(li_paramcount == 19))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value, ((c__str_value)str_param[4]).value, ((c__str_value)str_param[5]).value, ((c__str_value)str_param[6]).value, ((c__str_value)str_param[7]).value, ((c__str_value)str_param[8]).value, ((c__str_value)str_param[9]).value, ((c__str_value)str_param[10]).value, ((c__str_value)str_param[11]).value, ((c__str_value)str_param[12]).value, ((c__str_value)str_param[13]).value, ((c__str_value)str_param[14]).value, ((c__str_value)str_param[15]).value, ((c__str_value)str_param[16]).value, ((c__str_value)str_param[17]).value, ((c__str_value)str_param[18]).value, ((c__str_value)str_param[19]).value);
 						}
-						if ((bool)(li_ParamValue == 20))
+						if ((bool)(li_paramcount == 20))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value, ((c__str_value)str_param[4]).value, ((c__str_value)str_param[5]).value, ((c__str_value)str_param[6]).value, ((c__str_value)str_param[7]).value, ((c__str_value)str_param[8]).value, ((c__str_value)str_param[9]).value, ((c__str_value)str_param[10]).value, ((c__str_value)str_param[11]).value, ((c__str_value)str_param[12]).value, ((c__str_value)str_param[13]).value, ((c__str_value)str_param[14]).value, ((c__str_value)str_param[15]).value, ((c__str_value)str_param[16]).value, ((c__str_value)str_param[17]).value, ((c__str_value)str_param[18]).value, ((c__str_value)str_param[19]).value, ((c__str_value)str_param[20]).value);
 						}
-						if ((bool)(li_ParamValue == 21))
+						if ((bool)(li_paramcount == 21))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value, ((c__str_value)str_param[4]).value, ((c__str_value)str_param[5]).value, ((c__str_value)str_param[6]).value, ((c__str_value)str_param[7]).value, ((c__str_value)str_param[8]).value, ((c__str_value)str_param[9]).value, ((c__str_value)str_param[10]).value, ((c__str_value)str_param[11]).value, ((c__str_value)str_param[12]).value, ((c__str_value)str_param[13]).value, ((c__str_value)str_param[14]).value, ((c__str_value)str_param[15]).value, ((c__str_value)str_param[16]).value, ((c__str_value)str_param[17]).value, ((c__str_value)str_param[18]).value, ((c__str_value)str_param[19]).value, ((c__str_value)str_param[20]).value, ((c__str_value)str_param[21]).value);
 						}
-						if ((bool)(li_ParamValue == 22))
+						if ((bool)(li_paramcount == 22))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value, ((c__str_value)str_param[4]).value, ((c__str_value)str_param[5]).value, ((c__str_value)str_param[6]).value, ((c__str_value)str_param[7]).value, ((c__str_value)str_param[8]).value, ((c__str_value)str_param[9]).value, ((c__str_value)str_param[10]).value, ((c__str_value)str_param[11]).value, ((c__str_value)str_param[12]).value, ((c__str_value)str_param[13]).value, ((c__str_value)str_param[14]).value, ((c__str_value)str_param[15]).value, ((c__str_value)str_param[16]).value, ((c__str_value)str_param[17]).value, ((c__str_value)str_param[18]).value, ((c__str_value)str_param[19]).value, ((c__str_value)str_param[20]).value, ((c__str_value)str_param[21]).value, ((c__str_value)str_param[22]).value);
 						}
-						if ((bool)(li_ParamValue == 23))
+						if ((bool)(li_paramcount == 23))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value, ((c__str_value)str_param[4]).value, ((c__str_value)str_param[5]).value, ((c__str_value)str_param[6]).value, ((c__str_value)str_param[7]).value, ((c__str_value)str_param[8]).value, ((c__str_value)str_param[9]).value, ((c__str_value)str_param[10]).value, ((c__str_value)str_param[11]).value, ((c__str_value)str_param[12]).value, ((c__str_value)str_param[13]).value, ((c__str_value)str_param[14]).value, ((c__str_value)str_param[15]).value, ((c__str_value)str_param[16]).value, ((c__str_value)str_param[17]).value, ((c__str_value)str_param[18]).value, ((c__str_value)str_param[19]).value, ((c__str_value)str_param[20]).value, ((c__str_value)str_param[21]).value, ((c__str_value)str_param[22]).value, ((c__str_value)str_param[23]).value);
 						}
-						if ((bool)(li_ParamValue == 24))
+						if ((bool)(li_paramcount == 24))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value, ((c__str_value)str_param[4]).value, ((c__str_value)str_param[5]).value, ((c__str_value)str_param[6]).value, ((c__str_value)str_param[7]).value, ((c__str_value)str_param[8]).value, ((c__str_value)str_param[9]).value, ((c__str_value)str_param[10]).value, ((c__str_value)str_param[11]).value, ((c__str_value)str_param[12]).value, ((c__str_value)str_param[13]).value, ((c__str_value)str_param[14]).value, ((c__str_value)str_param[15]).value, ((c__str_value)str_param[16]).value, ((c__str_value)str_param[17]).value, ((c__str_value)str_param[18]).value, ((c__str_value)str_param[19]).value, ((c__str_value)str_param[20]).value, ((c__str_value)str_param[21]).value, ((c__str_value)str_param[22]).value, ((c__str_value)str_param[23]).value, ((c__str_value)str_param[24]).value);
 						}
-						if ((bool)(li_ParamValue == 25))
+						if ((bool)(li_paramcount == 25))
 						{
 							((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Retrieve(((c__str_value)str_param[1]).value, ((c__str_value)str_param[2]).value, ((c__str_value)str_param[3]).value, ((c__str_value)str_param[4]).value, ((c__str_value)str_param[5]).value, ((c__str_value)str_param[6]).value, ((c__str_value)str_param[7]).value, ((c__str_value)str_param[8]).value, ((c__str_value)str_param[9]).value, ((c__str_value)str_param[10]).value, ((c__str_value)str_param[11]).value, ((c__str_value)str_param[12]).value, ((c__str_value)str_param[13]).value, ((c__str_value)str_param[14]).value, ((c__str_value)str_param[15]).value, ((c__str_value)str_param[16]).value, ((c__str_value)str_param[17]).value, ((c__str_value)str_param[18]).value, ((c__str_value)str_param[19]).value, ((c__str_value)str_param[20]).value, ((c__str_value)str_param[21]).value, ((c__str_value)str_param[22]).value, ((c__str_value)str_param[23]).value, ((c__str_value)str_param[24]).value, ((c__str_value)str_param[25]).value);
 						}
 						// The current form data and result data are read as text. The form data
 						// goes into the list row and both go into the log.
-						ls_syntaxl = (PBString)((PBExtObject)((PBExtObject)((c__w_rpt_list)Parent.Parent.Parent).tablist.page1.dw_1.Object)["datawindow", PBBoolean.False].Value)["data", PBBoolean.True];
-						ls_syntex2 = (PBString)((PBExtObject)((PBExtObject)((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Object)["datawindow", PBBoolean.False].Value)["data", PBBoolean.True];
+						ls_formdata = (PBString)((PBExtObject)((PBExtObject)((c__w_rpt_list)Parent.Parent.Parent).tablist.page1.dw_1.Object)["datawindow", PBBoolean.False].Value)["data", PBBoolean.True];
+						ls_rptdata = (PBString)((PBExtObject)((PBExtObject)((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Object)["datawindow", PBBoolean.False].Value)["data", PBBoolean.True];
 						// Finds the list row of this report by FID. Find returns 0 when none
 						// matches, and then neither the input nor the syntax is kept.
-						li_rqs = ((c__w_rpt_list)Parent.Parent.Parent).dw_rpt_list.Find("fid=" + PBSystemFunctions.String(((c__w_rpt_list)Parent.Parent.Parent).gl_rptid), 1, ((c__w_rpt_list)Parent.Parent.Parent).dw_rpt_list.RowCount());
-						if ((bool)(li_rqs != 0))
+						li_listrow = ((c__w_rpt_list)Parent.Parent.Parent).dw_rpt_list.Find("fid=" + PBSystemFunctions.String(((c__w_rpt_list)Parent.Parent.Parent).gl_rptid), 1, ((c__w_rpt_list)Parent.Parent.Parent).dw_rpt_list.RowCount());
+						if ((bool)(li_listrow != 0))
 						{
-							((c__w_rpt_list)Parent.Parent.Parent).dw_rpt_list.SetItem(li_rqs, "string", ls_syntaxl);
-							// The syntax is read only when the row is found. Otherwise ls_xmldata
-							// and ls_rptxml stay at their defaults and are logged that way.
-							ls_xmldata = (PBString)((PBExtObject)((PBExtObject)((c__w_rpt_list)Parent.Parent.Parent).tablist.page1.dw_1.Object)["datawindow", PBBoolean.False].Value)["syntax", PBBoolean.True];
-							ls_rptxml = (PBString)((PBExtObject)((PBExtObject)((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Object)["datawindow", PBBoolean.False].Value)["syntax", PBBoolean.True];
+							((c__w_rpt_list)Parent.Parent.Parent).dw_rpt_list.SetItem(li_listrow, "string", ls_formdata);
+							// The syntax is read only when the row is found. Otherwise ls_formsyntax
+							// and ls_rptsyntax stay at their defaults and are logged that way.
+							ls_formsyntax = (PBString)((PBExtObject)((PBExtObject)((c__w_rpt_list)Parent.Parent.Parent).tablist.page1.dw_1.Object)["datawindow", PBBoolean.False].Value)["syntax", PBBoolean.True];
+							ls_rptsyntax = (PBString)((PBExtObject)((PBExtObject)((c__w_rpt_list)Parent.Parent.Parent).tablist.page2.dw_2.Object)["datawindow", PBBoolean.False].Value)["syntax", PBBoolean.True];
 						}
 						// Both outcomes switch to the result page, so an empty result is shown as
 						// an empty report rather than left unseen.
@@ -620,7 +620,7 @@ public partial class c__w_rpt_list : PBWindow
 							// The blob variable is reused for each column. SetNull clears the
 							// previous content before the next value is assigned.
 							ls_blob.SetNull();
-							ls_blob.AssignFrom(PBSystemFunctions.Blob(ls_xmldata));
+							ls_blob.AssignFrom(PBSystemFunctions.Blob(ls_formsyntax));
 							// fcanshuSyntax stores the parameter form syntax.
 							PBSQL.UpdateBlob(((PBSessionBase)PBSession.CurrentSession).RTThis, new DBStatement(new string[] { "updateblob sysrpt_log set fcanshuSyntax = ",
 									" where userid = ",
@@ -628,7 +628,7 @@ public partial class c__w_rpt_list : PBWindow
 									" and rptdate = ",
 									" " }, new IPBValue[] { ls_blob, c__rpt.GetCurrentApplication().gs_userid, ((c__w_rpt_list)Parent.Parent.Parent).gl_rptid, ldt_tempdata }), new IPBValue[] { ls_blob, c__rpt.GetCurrentApplication().gs_userid, ((c__w_rpt_list)Parent.Parent.Parent).gl_rptid, ldt_tempdata }, ls_blob, c__rpt.GetCurrentApplication().sqlca);
 							ls_blob.SetNull();
-							ls_blob.AssignFrom(PBSystemFunctions.Blob(ls_syntaxl));
+							ls_blob.AssignFrom(PBSystemFunctions.Blob(ls_formdata));
 							// fcanshuData stores the parameter values. Double-click reads this
 							// column back when the session holds no input for the report.
 							PBSQL.UpdateBlob(((PBSessionBase)PBSession.CurrentSession).RTThis, new DBStatement(new string[] { "updateblob sysrpt_log set fcanshuData = ",
@@ -637,7 +637,7 @@ public partial class c__w_rpt_list : PBWindow
 									" and rptdate = ",
 									" " }, new IPBValue[] { ls_blob, c__rpt.GetCurrentApplication().gs_userid, ((c__w_rpt_list)Parent.Parent.Parent).gl_rptid, ldt_tempdata }), new IPBValue[] { ls_blob, c__rpt.GetCurrentApplication().gs_userid, ((c__w_rpt_list)Parent.Parent.Parent).gl_rptid, ldt_tempdata }, ls_blob, c__rpt.GetCurrentApplication().sqlca);
 							ls_blob.SetNull();
-							ls_blob.AssignFrom(PBSystemFunctions.Blob(ls_rptxml));
+							ls_blob.AssignFrom(PBSystemFunctions.Blob(ls_rptsyntax));
 							// rptSyntax stores the result layout syntax used for this run.
 							PBSQL.UpdateBlob(((PBSessionBase)PBSession.CurrentSession).RTThis, new DBStatement(new string[] { "updateblob sysrpt_log set rptSyntax = ",
 									" where userid = ",
@@ -645,7 +645,7 @@ public partial class c__w_rpt_list : PBWindow
 									" and rptdate = ",
 									" " }, new IPBValue[] { ls_blob, c__rpt.GetCurrentApplication().gs_userid, ((c__w_rpt_list)Parent.Parent.Parent).gl_rptid, ldt_tempdata }), new IPBValue[] { ls_blob, c__rpt.GetCurrentApplication().gs_userid, ((c__w_rpt_list)Parent.Parent.Parent).gl_rptid, ldt_tempdata }, ls_blob, c__rpt.GetCurrentApplication().sqlca);
 							ls_blob.SetNull();
-							ls_blob.AssignFrom(PBSystemFunctions.Blob(ls_syntex2));
+							ls_blob.AssignFrom(PBSystemFunctions.Blob(ls_rptdata));
 							// rptshuData stores the retrieved result data.
 							PBSQL.UpdateBlob(((PBSessionBase)PBSession.CurrentSession).RTThis, new DBStatement(new string[] { "updateblob sysrpt_log set rptshuData = ",
 									" where userid = ",
@@ -655,11 +655,11 @@ public partial class c__w_rpt_list : PBWindow
 							PBSQL.Stop(((PBSessionBase)PBSession.CurrentSession).RTThis, c__rpt.GetCurrentApplication().sqlca);
 						}
 					}
-					catch (PBRuntimeErrorE e_W_RPT_LIST_OBJECT)
+					catch (PBRuntimeErrorE e0)
 					{
 						// On error the open statement is stopped before the message, so the shared
 						// transaction is not left busy.
-						runtimeError = e_W_RPT_LIST_OBJECT.E;
+						runtimeError = e0.E;
 						PBSQL.Stop(((PBSessionBase)PBSession.CurrentSession).RTThis, c__rpt.GetCurrentApplication().sqlca);
 						PBWebFunctions.MessageBox("系统提示", "系统发生错误!" + runtimeError.GetMessage());
 					}
@@ -878,8 +878,8 @@ public partial class c__w_rpt_list : PBWindow
 	[PBEvent("destroy")]
 	public override void destroy()
 	{
-		((IPBSession)PBSession.CurrentSession).DestroyObject((PBDataWindow)dw_rpt_list);
-		((IPBSession)PBSession.CurrentSession).DestroyObject((PBTab)tablist);
+		((IPBSession)PBSession.CurrentSession).DestroyObject(dw_rpt_list);
+		((IPBSession)PBSession.CurrentSession).DestroyObject(tablist);
 	}
 
 	// Creates the report list and the tab, then registers them as the window's controls. The
@@ -943,9 +943,9 @@ public partial class c__w_rpt_list : PBWindow
 				PBSQL.Stop(((PBSessionBase)PBSession.CurrentSession).RTThis, c__rpt.GetCurrentApplication().sqlca);
 			}
 		}
-		catch (PBRuntimeErrorE e_W_RPT_LIST_OBJECT)
+		catch (PBRuntimeErrorE e0)
 		{
-			runtimeError = e_W_RPT_LIST_OBJECT.E;
+			runtimeError = e0.E;
 			PBSQL.Stop(((PBSessionBase)PBSession.CurrentSession).RTThis, c__rpt.GetCurrentApplication().sqlca);
 			// Errors are reported to the user. The window stays open with whatever the list holds.
 			PBWebFunctions.MessageBox("error系统提示", "请联系管理员,系统发生错误:" + runtimeError.GetMessage());
