@@ -46,8 +46,8 @@ namespace RPT
                     rgbIndex = i * width + j;
 
                     //r
-                    y = (int)yuvFrame[(i * width + j)];
-                    v = (int)(yuvFrame[vPlaneOffset + uvIndex]) - 128;
+                    y = yuvFrame[(i * width + j)];
+                    v = yuvFrame[vPlaneOffset + uvIndex] - 128;
                     temp = (int)(y + v * v_yuv2rgb[0, 2]);
 
                     // The coefficients can push results outside a byte, so clamp: y=250 with v=100
@@ -55,14 +55,14 @@ namespace RPT
                     rgbFrame[i * width + j] = (byte)(temp < 0 ? 0 : (temp > 255 ? 255 : temp));
 
                     //g
-                    u = (int)(yuvFrame[uPlaneOffset + uvIndex]) - 128;
-                    v = (int)(yuvFrame[vPlaneOffset + uvIndex]) - 128;
+                    u = yuvFrame[uPlaneOffset + uvIndex] - 128;
+                    v = yuvFrame[vPlaneOffset + uvIndex] - 128;
                     temp = (int)(y + u * v_yuv2rgb[1, 1] + v * v_yuv2rgb[1, 2]);
 
                     rgbFrame[rgbPlaneOffset + i * width + j] = (byte)(temp < 0 ? 0 : (temp > 255 ? 255 : temp));
 
                     //b
-                    u = (int)(yuvFrame[uPlaneOffset + uvIndex]) - 128;
+                    u = yuvFrame[uPlaneOffset + uvIndex] - 128;
                     temp = (int)(y + u * v_yuv2rgb[2, 1]);
 
                     rgbFrame[rgbPlaneOffset_2 + i * width + j] = (byte)(temp < 0 ? 0 : (temp > 255 ? 255 : temp));
@@ -122,9 +122,9 @@ namespace RPT
                 }
                 catch (SocketException se)
                 {
-                    // 10060 is the 1 s receive timeout and 10035 is would-block. Both are retried
-                    // with no limit.
-                    if (se.ErrorCode == 10060 || se.ErrorCode == 10035)
+                    // TimedOut is the 1 s receive timeout and WouldBlock a read with no data. Both are
+                    // retried with no limit.
+                    if (se.SocketErrorCode == SocketError.TimedOut || se.SocketErrorCode == SocketError.WouldBlock)
                     {
                         Thread.Sleep(10);
                         continue;
@@ -184,7 +184,7 @@ namespace RPT
             {
                 return null;
             }
-            IntPtr structPtr = Marshal.AllocHGlobal(Marshal.SizeOf(type)); ;
+            IntPtr structPtr = Marshal.AllocHGlobal(Marshal.SizeOf(type));
             Marshal.Copy(bytes, 0, structPtr, Marshal.SizeOf(type));
             object obj = Marshal.PtrToStructure(structPtr, type);
             Marshal.FreeHGlobal(structPtr); 

@@ -233,9 +233,8 @@ namespace RPT
                             GCHandle gch = GCHandle.Alloc(remoteData, GCHandleType.Pinned);
                             IntPtr ptr = gch.AddrOfPinnedObject();
 
-                            int deviceFoundEvent = RPTMessage.DEVICE_FOUND_GOKE;
                             Console.WriteLine("client recv from device ip:" + ipPoint.ToString());
-                            WIN32API.SendMessage(device.hUI, deviceFoundEvent, ptr, ptr);
+                            WIN32API.SendMessage(device.hUI, RPTMessage.DEVICE_FOUND_GOKE, ptr, ptr);
                             if (gch.IsAllocated)
                             {
                                 gch.Free();
@@ -348,21 +347,21 @@ namespace RPT
 
                 stream.Close();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }
             //接收返回的数据
             try
             {
-                HttpWebResponse response = (HttpWebResponse)(webRequest.GetResponse() as HttpWebResponse);
+                HttpWebResponse response = (HttpWebResponse)webRequest.GetResponse();
                 StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8);
                 string readToEnd = reader.ReadToEnd();
                 reader.Close();
                 response.Close();
                 return readToEnd;
             }
-            catch (Exception exp)
+            catch (Exception)
             {
                 return null;
             }
@@ -406,7 +405,7 @@ namespace RPT
                     return data;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
             }
 
@@ -592,7 +591,7 @@ namespace RPT
                                 // A failed bind, e.g. the port is in use, skips that adapter.
                                 udp = new UdpClient( ipEndPoint );
                             }
-                            catch (System.Net.Sockets.SocketException e)
+                            catch (System.Net.Sockets.SocketException)
                             {
                                 udp = null;
                             }
@@ -601,7 +600,7 @@ namespace RPT
                                 Console.WriteLine( "network interface ip:" + ipEndPoint.Address.ToString() );
                                 Console.WriteLine( "network interface name:" + ni.Name );
                                 // Non-blocking because Select decides when to receive; a receive
-                                // with no data throws 10035.
+                                // with no data throws WouldBlock.
                                 udp.Client.Blocking = false;
                                 searchs.Add( udp );
                                 udp = null;

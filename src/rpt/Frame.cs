@@ -17,7 +17,7 @@ namespace RPT
         /// x must be a boxed GokeFrmStruct. A null from BytesToStruct on short input throws when
         /// unboxed.
         /// </summary>
-        private void SetDeviceAttr(Object x)
+        private void SetFrameAttr(Object x)
         {
             Type = System.Convert.ToInt32(((GokeFrmStruct)x).Type);
             FrameLength = (int)((GokeFrmStruct)x).FrameLength;
@@ -33,16 +33,16 @@ namespace RPT
             byte[] bytes = new byte[size];
             Marshal.Copy(structPtr, bytes, 0, size);
             Object o = CommoAPI.BytesToStruct(bytes, typeof(GokeFrmStruct));
-            SetDeviceAttr(o);
+            SetFrameAttr(o);
         }
         public Frame(Object x)
         {
-            SetDeviceAttr(x);
+            SetFrameAttr(x);
         }
         public Frame(Byte[] b)
         {
             Object o = CommoAPI.BytesToStruct(b, typeof(GokeFrmStruct));
-            SetDeviceAttr(o);
+            SetFrameAttr(o);
         }
     }
 }
