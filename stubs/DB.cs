@@ -55,7 +55,7 @@ namespace Sybase.PowerBuilder.DB
 			{
 				t.Connection = new SqliteConnection("Data Source=" + path + ";Version=3;FailIfMissing=True");
 				t.Connection.Open();
-				if (!(bool)t.AutoCommit) t.Transaction = t.Connection.BeginTransaction();
+				if (!(bool)t.AutoCommit) t.Transaction = t.Connection.BeginTransaction(System.Data.IsolationLevel.ReadCommitted);
 				t.SQLCode = 0;
 				t.SQLErrText = "";
 			}

@@ -49,6 +49,14 @@ public class LoginTests
 	}
 
 	[Fact]
+	public void WrongPasswordInOneSessionLetsAnotherLogIn()
+	{
+		TestSite.Login("zhang", "bad");
+		var s = TestSite.Login("system", "sys");
+		Assert.IsType<c__w_rpt_list>(s.ActiveWindow);
+	}
+
+	[Fact]
 	public void MissingAccountDatabaseShowsTheConnectError()
 	{
 		File.Delete(Path.Combine(Sybase.PowerBuilder.DB.PBSQL.DatabaseFolder, "account.db"));
